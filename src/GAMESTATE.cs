@@ -1,0 +1,18 @@
+/// <summary>
+/// MENU_MAIN is 0, the value of an unset field.
+/// </summary>
+public enum GAMESTATE
+{
+	MENU_MAIN,
+	MENU_PLAY,
+	MENU_PLAY_CONFIRM,
+	SCROLL_TO_GAME,
+	GAME,
+	OPTIONS,
+	ACHIEVEMENTS,
+	CHALLENGEMODE,
+	SCROLL_TO_CHALLENGE,
+	MENU_ERASE_CONFIRM,
+	CREDITS,
+	STOLENGAME
+}
