@@ -91,6 +91,7 @@ public class Gplay : MonoBehaviour
                         completed.Add(a.id);
                 }
             }
+            GameObject.Find("GAME_DATA").GetComponent<Game_Data>().googlePlayLoadedFully = true;
         });
     }
 

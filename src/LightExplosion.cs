@@ -83,6 +83,8 @@ public class LightExplosion : MonoBehaviour {
 					{
 						gameData.inChallengeMode = true;
 						gameData.NewPlayer(difRoom, difDoor);
+						// Set before the challenge start turns the hearts on, so they carry over.
+						gameData.thePlayer.SetChallengeHealth(health);
 						// Only one kind of challenge start is expected on the arrival door; the
 						// first one found is started.
 						if(gameData.thePlayer.currentDoor.GetComponent("ChallengeModeStart_Slime") != null)
@@ -97,7 +99,6 @@ public class LightExplosion : MonoBehaviour {
 						{
 							gameData.thePlayer.currentDoor.GetComponent<ChallengeModeStart_Jelly>().StartChallenge();
 						}
-						gameData.thePlayer.SetChallengeHealth(health);
 					}
 				}
 				else

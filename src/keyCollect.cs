@@ -30,6 +30,7 @@ public class keyCollect : MonoBehaviour
 			gameData.CreatePopup ("All Runes Found!\nChallenge Mode Unlocked!\nAccess it in the Main Menu!");
 			gameData.textFactory.DisplayText ("RuneRoom_AllRunes");
 			gameData.SaveFileAlpha ().UnlockChallengeMode ();
+			gameData.SaveFile().SetUnlockedChallengeMode();
 		}
 
 		// The pickup must have a parent, and the whole parent object is destroyed.
