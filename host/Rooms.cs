@@ -1,0 +1,401 @@
+// The placeholder rooms whose scripts a job needs, wired with the fewest objects, as the room prefabs'
+// inspector would link them.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class MainScene
+{
+	static void Intro(GameObject room)
+	{
+		New("Start", room, 0, -2);
+		var cinematic = Add<InitialCinematic>(New("Cinematic", room));
+		cinematic.Room2Door = "LeftDoor";
+		var skip = Add<SkipCinematic>(Box(New("SkipCinematic", room, 5, 4), 2, 1, false));
+		skip.cinematic = cinematic;
+		cinematic.skipButton = skip;
+	}
+
+	static void Room2(GameObject room)
+	{
+		var pickup = Add<Pickup_Script>(Box(New("Pickup_WAND1", room, 2, -2), 1, 1, true));
+		pickup.mySprite = New("Sprite", pickup.gameObject);
+		pickup.particleIdle = Particles("IdleParticles", pickup.gameObject);
+		pickup.particleCollect = Particles("CollectParticles", pickup.gameObject, false, 0.5f);
+		pickup.MyTextures = new[] { new Texture() };
+		pickup.pickupType = PICKUP.WAND1;
+		pickup.pickupText = "You found a wand! Press X to shoot fireballs.";
+		pickup.storyText = "Pickup_Wand1";
+		Story(room, "Room2_Hint", -6);
+	}
+
+	static void Room3(GameObject room)
+	{
+		Rune(New("Rune", New("RUNE_A3", room, 4, -2)));
+		Story(room, "Room3_Shock", 0);
+	}
+
+	static void Room4(GameObject room)
+	{
+		var hidden = New("HIDDEN_TRIGGER", room, -4, 0);
+		var area = New("HiddenArea", hidden, 0, 2);
+		var on = Add<HiddenArea_Trigger>(Box(New("HiddenArea_Trigger_On", hidden, 0, -2), 1, 3, true));
+		var off = Add<HiddenArea_Trigger>(Box(New("HiddenArea_Trigger_Off", hidden, -2, -2), 1, 3, true));
+		on.hiddenArea = off.hiddenArea = area;
+		on.otherTrigger = off.gameObject;
+		off.otherTrigger = on.gameObject;
+		off.removeArea = false;
+		off.opacityNeeded = 1;
+		Barrier(room, "Barrier1", 0, 1);
+		Barrier(room, "Barrier2", 4, 2);
+	}
+
+	static void Room5(GameObject room)
+	{
+		Add<Spike_Script>(Box(New("Spikes", room, 0, -2.4f), 1, 0.5f, true));
+		var plant = Add<Shoot_Enemy_Script>(Box(New("RedPlant", room, 6, -2), 1, 1, false));
+		plant.mySprite = Sprite("Sprite", plant.gameObject);
+		plant.deathParticles = OneShot("DeathParticles", plant.gameObject);
+		plant.levelBulletRequired = 2;
+		plant.shootDirection = new Vector2(-1, 0);
+		plant.ShootSpeed = 2;
+		plant.animSpeed = 2;
+		var bullet = Add<NonExploding_EnemyBullet>(Box(New("EnemyBullet", plant.gameObject, -1, 0), 0.3f, 0.3f, false));
+		Body(bullet.gameObject, false);
+		Add<PackedSprite>(bullet.gameObject);
+		bullet.deathParticles = OneShot("BulletParticles", bullet.gameObject);
+		plant.TheBullet = bullet.gameObject;
+	}
+
+	static void Room6(GameObject room)
+	{
+		Add<Water_Script>(Box(New("Water", room, 4, -2), 6, 1, true));
+	}
+
+	static void Room7(GameObject room)
+	{
+		Add<ForcedShrink>(Box(New("ForcedShrink", room, -6, -2), 1, 3, true)).forceShrink = true;
+		var block = Add<Jump_Through_Block>(Box(New("JumpThrough", room, 0, -1), 3, 2, true));
+		block.theBrick = Add<BoxCollider>(New("Brick", block.gameObject, 0, 1));
+		New("Outside_Barrier", room, 0, 5);
+		var platform = Add<MovingPlatform>(Box(New("MovingPlatform", room, 5, -1), 2, 0.5f, false));
+		platform.parentRoom = room;
+		platform.locations = new[] { new Vector3(5, -1, 0), new Vector3(5, 2, 0) };
+	}
+
+	static StoryTrigger Story(GameObject room, string text, float x)
+	{
+		var trigger = Add<StoryTrigger>(Box(New("StoryTrigger_" + text, room, x, -2), 1, 3, true));
+		trigger.TextToShow = text;
+		return trigger;
+	}
+
+	static RuneCollect Rune(GameObject go)
+	{
+		var rune = Add<RuneCollect>(Box(go, 1, 1, true));
+		rune.mySprite = New("Sprite", go);
+		rune.particleIdle = Particles("IdleParticles", go);
+		rune.particleCollect = OneShot("CollectParticles", go);
+		rune.myPossibleRunes = new[] { new RuneCollect.RuneType { MyTexture = new Texture(), myParticleColor = Color.blue } };
+		rune.pickupText = "You found a rune!";
+		rune.pickupText_20Runes = "You found all 20 runes!";
+		return rune;
+	}
+
+	static Barrier Barrier(GameObject room, string name, float x, int level)
+	{
+		var barrier = Add<Barrier>(Box(New(name, room, x, -1), 1, 3, false));
+		barrier.myParticles = Particles("BarrierParticles", barrier.gameObject);
+		barrier.fallingParticles = Particles("FallingParticles", barrier.gameObject, false, 0.5f);
+		barrier.myLevel = level;
+		return barrier;
+	}
+
+	static BossBarrier BossBarrierAt(GameObject room, string name, float x)
+	{
+		var barrier = Add<BossBarrier>(New(name, room, x, -1));
+		barrier.myParticles1 = Particles("Particles1", barrier.gameObject);
+		barrier.myParticles2 = Particles("Particles2", barrier.gameObject);
+		barrier.myBarrier = Box(New("Wall", barrier.gameObject), 1, 3, false).GetComponent<BoxCollider>();
+		return barrier;
+	}
+
+	static LightExplosion Light(GameObject room)
+	{
+		var light = Add<LightExplosion>(New("LightExplosion", room, 0, 0, -1));
+		light.lightList = new List<GameObject> { New("Light", light.gameObject) };
+		light.maxSize = 3;
+		light.speed = 5;
+		return light;
+	}
+
+	static GameObject EnemyBullet<T>(GameObject parent) where T : Component
+	{
+		var bullet = Box(New("EnemyBullet", parent, 0, -1), 0.3f, 0.3f, false);
+		Body(bullet, false);
+		Add<PackedSprite>(bullet);
+		var script = Add<T>(bullet);
+		typeof(T).GetField("deathParticles").SetValue(script, OneShot("BulletParticles", bullet));
+		return bullet;
+	}
+
+	static void PlantBoss(GameObject room)
+	{
+		var left = BossBarrierAt(room, "BossBarrierLeft", -7);
+		var right = BossBarrierAt(room, "BossBarrierRight", 8);
+		var podObject = New("BigPod", room, 6, 0);
+		Add<SphereCollider>(podObject).isTrigger = true;
+		var pod = Add<BigPod_Script>(podObject);
+		pod.myLight = Light(room);
+		pod.mySprite = Sprite("Sprite", podObject);
+		pod.TheBullet = EnemyBullet<Exploding_EnemyBullet>(podObject);
+		pod.deathParticles = OneShot("DeathParticles", podObject);
+		pod.myHearts = Hearts(podObject);
+		pod.ShootSpeed = 0.5f;
+		pod.firstShotStory = "PlantBoss_FirstShot";
+		pod.deadBossStory = "PlantBoss_Dead";
+		pod.GreenPlant = Plant(room, pod, "GreenPlant", 0, true, false);
+		pod.RedPlant = Plant(room, pod, "RedPlant", 2, false, false);
+		pod.WhitePlant = Plant(room, pod, "WhitePlant", 4, false, true);
+
+		var trigger = Add<PlantBoss_Trigger>(Box(New("PlantBossTrigger", room, -5, -2), 1, 3, true));
+		trigger.bigPod = pod;
+		trigger.bossBarrier = left;
+		trigger.bossBarrier2 = right;
+		trigger.storyTrigger = "PlantBoss_Started";
+		var entrance = Add<ChallengeModeStart_Plant>(New("ChallengeEntrance", room, -3, -2));
+		entrance.theBoss = pod;
+		entrance.theBarrier = left;
+		entrance.theBarrier2 = right;
+	}
+
+	static Podite_Script Plant(GameObject room, BigPod_Script boss, string name, float x, bool green, bool white)
+	{
+		var go = Box(New(name, room, x, 2), 1, 1, false);
+		Add<SphereCollider>(go).isTrigger = true;
+		var plant = Add<Podite_Script>(go);
+		plant.bossPod = boss;
+		plant.mySprite = Sprite("Sprite", go);
+		plant.TheBullet = green ? EnemyBullet<GreenPlant_EnemyBullet>(go) : EnemyBullet<Exploding_EnemyBullet>(go);
+		plant.myHearts = Hearts(go);
+		plant.deathParticles = OneShot("DeathParticles", go);
+		plant.isWhite = white;
+		plant.ShootSpeed = 0.5f;
+		plant.initialDelay = 1;
+		return plant;
+	}
+
+	static void SlimeBossRoom(GameObject room)
+	{
+		var barrier = BossBarrierAt(room, "BossBarrier", -7);
+		var bossObject = New("SlimeBoss", room, 5, -1.5f);
+		Add<SphereCollider>(bossObject).radius = 1;
+		Body(bossObject, true);
+		var boss = Add<SlimeBoss>(bossObject);
+		boss.myLight = Light(room);
+		boss.myHearts = Hearts(bossObject);
+		boss.mySprite = Sprite("Sprite", bossObject, Anim("StartSuck", 1, "Rest"), Anim("Shoot", 0.1f));
+		boss.SlimeEnemy_Prefab = new[] { SlimePrefab("GreenSlime", 1), SlimePrefab("RedSlime", 2), SlimePrefab("BlueSlime", 3) };
+		boss.mouthPos = New("Mouth", bossObject, -1, 0);
+		boss.slimeCollection = New("Slimes", room);
+		boss.slimeShootLocations = new[] { new Vector3(-2, -0.5f, 0), new Vector3(-4, -0.5f, 0), new Vector3(-6, -0.5f, 0) };
+		foreach(var spot in boss.slimeShootLocations)
+			foreach(var clockwise in new[] { true, false })
+			{
+				var info = Add<Slime_Patrol_Info>(Box(New("PatrolInfo_" + spot.x + clockwise, room, 4 + spot.x, -2), 0.5f, 0.5f, true));
+				info.gameObject.tag = "Patrol_Info";
+				info.clockwise = clockwise;
+			}
+		boss.leftRunPos = Box(New("LeftRunPos", room, -5, -1.5f), 0.5f, 2, true);
+		boss.rightRunPos = Box(New("RightRunPos", room, 9, -1.5f), 0.5f, 2, true);
+		boss.myDeathParticles1 = OneShot("DeathParticles1", bossObject);
+		boss.myDeathParticles2 = OneShot("DeathParticles2", bossObject);
+		boss.myDeathParticles3 = OneShot("DeathParticles3", bossObject);
+
+		var trigger = Add<SlimeBossTrigger>(Box(New("SlimeBossTrigger", room, -4, -2), 1, 3, true));
+		trigger.slimeBoss = boss;
+		trigger.bossBarrier = barrier;
+		trigger.mySprite = New("Sprite", trigger.gameObject);
+		trigger.particleIdle = Particles("IdleParticles", trigger.gameObject);
+		trigger.moveTowardsObject = bossObject;
+		var start = Add<ChallengeModeStart_Slime>(New("ChallengeStart", room, -4, -2));
+		start.theBoss = boss;
+		start.theBarrier = barrier;
+	}
+
+	static GameObject SlimePrefab(string name, int level)
+	{
+		var slime = Box(New(name), 0.6f, 0.6f, false);
+		slime.tag = "Enemy";
+		Body(slime, true);
+		var script = Add<Slime_Patrol_Script>(slime);
+		script.mySprite = Sprite("sprite", slime);
+		script.deathParticles = OneShot("DeathParticles", slime);
+		script.requiredFireballLevel = level;
+		return slime;
+	}
+
+	static void SpiderBoss(GameObject room)
+	{
+		var barrier = BossBarrierAt(room, "BossBarrier", -7);
+		var arena = New("Arena", room, 2, 1);
+		var spiderObject = New("QueenSpider", arena);
+		var spider = Add<QueenSpider_Script>(spiderObject);
+		spider.StartingPos = new Vector3(0, 3, 0);
+		spider.Web1Attack = new Vector3(0, 2, 0); spider.Web1Idle = new Vector3(0, 0, 0);
+		spider.Web2Attack = new Vector3(2, 2, 0); spider.Web2Idle = new Vector3(2, 0, 0);
+		spider.Web3Attack = new Vector3(4, 2, 0); spider.Web3Idle = new Vector3(4, 0, 0);
+		spider.DeathLocation = new Vector3(2, 4, 0);
+		spider.bufferTime = 0.5f;
+		spider.mySpeed = 10;
+		spider.ShootSpeed = 0.5f;
+		spider.myLight = Light(room);
+		spider.myBody = Sprite("Body", spiderObject);
+		spider.myHead = Sprite("Head", spiderObject);
+		spider.TheBullet = EnemyBullet<Exploding_EnemyBullet>(spiderObject);
+		spider.Web1 = Web(arena, spider, "Web1", 0, -1);
+		spider.Web2 = Web(arena, spider, "Web2", 2, -1);
+		spider.Web3 = Web(arena, spider, "Web3", 4, -1);
+
+		var trigger = Add<WebTrigger_Script>(Box(New("WebTrigger", room, -4, -2), 1, 3, true));
+		trigger.queenSpider = spider;
+		trigger.bossBarrier = barrier;
+		var start = Add<ChallengeModeStart_Spider>(New("ChallengeStart", room, -4, -2));
+		start.theBoss = spider;
+		start.theBarrier = barrier;
+	}
+
+	static WebTarget_Script Web(GameObject arena, QueenSpider_Script spider, string name, float x, float y)
+	{
+		var web = Add<WebTarget_Script>(Box(New(name, arena, x, y), 1, 1, true));
+		web.bossSpider = spider;
+		web.myObject = New("Strands", web.gameObject);
+		web.myHearts = Hearts(web.gameObject);
+		return web;
+	}
+
+	static void JellyBossRoom(GameObject room)
+	{
+		var left = BossBarrierAt(room, "BossBarrierLeft", -7);
+		var right = BossBarrierAt(room, "BossBarrierRight", 8);
+		var collection = Add<JellyBossCollection>(New("JellyBossCollection", room));
+		collection.myLight = Light(room);
+		collection.jellyBosses = new List<JellyBoss>();
+		var platform = Add<MovingPlatform>(Box(New("MovingPlatform", room, 0, 2), 2, 0.5f, false));
+		platform.parentRoom = room;
+		platform.locations = new[] { new Vector3(-2, 3, 0), new Vector3(2, 3, 0) };
+		collection.movingPlatform = platform;
+
+		var triggerObject = New("JellyBossTrigger", room, 0, -1);
+		Add<SphereCollider>(triggerObject).isTrigger = true;
+		var trigger = Add<JellyBossTrigger>(triggerObject);
+		trigger.mySprite = New("Sprite", triggerObject);
+		trigger.particleIdle = Particles("IdleParticles", triggerObject);
+		trigger.jellyBossTriggerCollection = New("JellyTriggers", room);
+		trigger.lightExplosion = JellyLight(room);
+		trigger.jellyBosscollection = collection.gameObject;
+		trigger.invisibleFloor = New("InvisibleFloor", room);
+		var jellies = new JellyBounce[4];
+		var explosions = new JellyBossExplosionTrigger[4];
+		string[] colors = { "Red", "Blue", "Green", "White" };
+		for(int i = 0; i < 4; i++)
+		{
+			float x = i % 2 == 0 ? -4 : 4, y = i < 2 ? 3 : 0;
+			var jelly = Add<JellyBounce>(Box(New(colors[i] + "Jelly", room, x / 2, y), 0.8f, 0.8f, true));
+			Body(jelly.gameObject, true);
+			jelly.deathParticles = OneShot("DeathParticles", jelly.gameObject);
+			jelly.mySprite = Sprite("Sprite", jelly.gameObject);
+			jellies[i] = jelly;
+
+			var boss = Add<JellyBoss>(Inactive(New(colors[i] + "Blob", collection.gameObject, x, y)));
+			Add<SphereCollider>(boss.gameObject).isTrigger = true;
+			boss.myParticleSystem = Particles("Shield", boss.gameObject);
+			boss.fallingParticles = Particles("Falling", boss.gameObject, false, 1);
+			var bullet = Box(New("BossBullet", boss.gameObject), 0.3f, 0.3f, false);
+			Body(bullet, false);
+			Add<Boss_Bullets>(bullet);
+			boss.theBullet = bullet;
+			boss.jellyBossCollection = collection;
+			boss.mySprite = Sprite("Sprite", boss.gameObject);
+			boss.myHearts = Hearts(boss.gameObject);
+			boss.myShootBarrier = New("ShootBarrier", boss.gameObject);
+			boss.ShootSpeed = 0.5f;
+			collection.jellyBosses.Add(boss);
+
+			var explosion = Add<JellyBossExplosionTrigger>(Box(New(colors[i] + "JellyTrigger", trigger.jellyBossTriggerCollection, x, y), 1, 1, true));
+			explosion.myLight = JellyLight(explosion.gameObject);
+			explosion.myJellyBoss = boss;
+			explosions[i] = explosion;
+		}
+		trigger.redJelly = jellies[0]; trigger.blueJelly = jellies[1]; trigger.greenJelly = jellies[2]; trigger.whiteJelly = jellies[3];
+		trigger.redBossJelly = explosions[0]; trigger.blueBossJelly = explosions[1]; trigger.greenBossJelly = explosions[2]; trigger.whiteBossJelly = explosions[3];
+		var start = Add<ChallengeModeStart_Jelly>(New("ChallengeStart", room, 0, -1));
+		start.theBarrier = left;
+		start.theBarrier2 = right;
+	}
+
+	static JellyBoss_LightExplosion JellyLight(GameObject parent)
+	{
+		var light = Add<JellyBoss_LightExplosion>(New("JellyLight", parent, 0, 0, -1));
+		light.maxSize = 3;
+		light.speed = 5;
+		return light;
+	}
+
+	static void RuneRoom(GameObject room)
+	{
+		var trigger = Add<RuneRoomTrigger>(Box(New("RuneRoomTrigger", room, 0, -2), 1, 3, true));
+		trigger.movePos = New("RuneMovePos", room, 0, 2);
+		trigger.particleSystemCollection = Particles("CollectionParticles", room).gameObject;
+		trigger.particleSystemStatic = Particles("StaticParticles", room).gameObject;
+		trigger.upPlayer = New("UpPlayer", room);
+		trigger.theWhite = New("White", room);
+		trigger.runecollection = New("RuneCollection", room, 0, 3);
+		for(int i = 0; i < 20; i++)
+		{
+			var rune = Rune(New("RuneSlot" + i, trigger.runecollection, -5 + i * 0.5f, 0));
+			rune.canBePickedUp = false;
+			Body(rune.gameObject, false);
+		}
+		var key = Box(New("key", New("KeyHolder", room, 4, 3)), 0.5f, 0.5f, false);
+		Box(key, 1, 1, true);
+		Body(key, false);
+		Add<keyCollect>(key);
+		trigger.key = key;
+	}
+
+	static void FinalRoom(GameObject room)
+	{
+		var trigger = Add<FinalRoomTrigger>(Box(New("FinalRoomTrigger", room, 5, -1), 1, 3, true));
+		trigger.theRoom = room;
+		trigger.roomTextureNormal = new Texture { name = "FinalRoom" };
+		trigger.roomTextureBroken = new Texture { name = "FinalRoom_Broken" };
+		trigger.bloodyRoom = new Texture { name = "FinalRoom_Bloody" };
+		trigger.finalStoryStart = "Final_Start";
+		trigger.finalStoryStart_100Percent = "Final_Start_AllRunes";
+		trigger.finalStoryStart_100Percent_Part2 = "Final_AllRunes_Part2";
+		trigger.finalStoryPart2 = "Final_Part2";
+		trigger.finalStoryPart3 = "Final_Part3";
+		trigger.theFlash = New("EndFlash", room, 0, 0, -5);
+		trigger.blackFlash = New("EndBlack", room, 0, 0, -6);
+		var ghost = Add<Ghost2>(New("Ghost", room, 8, 2));
+		ghost.mySprite = Sprite("Sprite", ghost.gameObject);
+		trigger.theGhost = ghost;
+		trigger.moveGhost1 = New("GhostPos1", room, 3, 2);
+		trigger.moveGhost2 = New("GhostPos2", room, 6, 3);
+		trigger.moveGhost3 = New("GhostPos3", room, 9, 3);
+		trigger.moveGhost_ToPlayer = New("GhostPosPlayer", room, 1, 0);
+		trigger.playerMoveupPos = New("PlayerUpPos", room, 0, 1);
+		trigger.ghostBullet = Sprite("GhostBullet", room);
+		trigger.bulletPos = New("BulletPos", room, 3, 2);
+		trigger.playerGlow = New("PlayerGlow", room);
+		trigger.TheEndText = Text("TheEndText", room, 0, 3);
+		trigger.TimeText = Text("EndTimeText", room, 0, 2);
+		trigger.DeathsText = Text("EndDeathsText", room, 0, 1);
+		trigger.PercentText = Text("EndPercentText", room, 0, 0);
+		var button = Add<FinishedGame_MenuButton>(New("MenuButton", room, 0, -1));
+		button.finalRoom = trigger;
+		trigger.menuButton = button.gameObject;
+		trigger.deadWizard = New("DeadWizard", room);
+		trigger.myParticles = Particles("FinalParticles", trigger.gameObject);
+	}
+}
