@@ -1,0 +1,125 @@
+using UnityEngine;
+using Xunit;
+
+public class GameFlowTests : GameTest
+{
+	[Fact]
+	public void NewGameAsksToConfirmOverProgressAndLoadGameReturnsToTheSavedDoor()
+	{
+		Click("MainMenu_PLAY");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("PlayMenu_LOADGAME1");
+		Frames(5);
+		Assert.False(TheMenu.IsMoving());
+		Assert.True(Player == null);
+
+		Play("ROOM_A3", "LeftDoor");
+		Click("PauseButton");
+		Click("Pause_Quit");
+		Frames(5);
+		Assert.True(Player == null);
+		Click("MainMenu_PLAY");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("PlayMenu_NEWGAME1");
+		RunUntil(() => !TheMenu.IsMoving());
+		Assert.Equal(TheMenu.playMenuConfirm.transform.position, Camera.main.transform.position);
+		Click("PlayMenu_NEWGAME_CONFIRM_NO");
+		RunUntil(() => !TheMenu.IsMoving());
+
+		Click("PlayMenu_LOADGAME1");
+		RunUntil(() => Player != null);
+		Assert.Equal("ROOM_A3(Clone)", Player.currentRoom.name);
+		Assert.Equal(Player.currentRoom.transform.Find("LeftDoor").GetComponent<Room_To_Room>().GetSpawnPoint(), Player.transform.position);
+		Assert.StartsWith("WELCOMEBACK", Data.textFactory.textToDo[0].name);
+	}
+
+	[Fact]
+	public void ConfirmedNewGameResetsTheSlot()
+	{
+		Play("ROOM_A3", "LeftDoor");
+		Data.CloseGame();
+		Click("MainMenu_PLAY");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("PlayMenu_NEWGAME1");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("PlayMenu_NEWGAME_CONFIRM_YES");
+		RunUntil(() => Player != null);
+		Assert.Equal("ROOM_A1_INTRO(Clone)", Player.currentRoom.name);
+		Assert.Equal(new[] { "ROOM_A1_INTRO" }, Save.roomsVisited);
+	}
+
+	[Fact]
+	public void TheIntroHoldsThePlayerThenMovesHimOnAndSaves()
+	{
+		NewGame();
+		Assert.True(Player.overrideMovement);
+		Assert.False(Data.CanMove());
+		RunUntil(() => Player.currentRoom.name == "ROOM_A2(Clone)", 400);
+		Assert.False(Player.overrideMovement);
+		Assert.True(Data.textFactory.IsPlaying("AFTERCINEMATIC"));
+		Assert.Contains("currentRoom:ROOM_A2", SaveText("SaveFile0.txt"));
+	}
+
+	[Fact]
+	public void SkippingTheIntroMovesThePlayerAndSaves()
+	{
+		NewGame();
+		Click("SkipCinematic");
+		Frames(2);
+		Assert.Equal("ROOM_A2(Clone)", Player.currentRoom.name);
+		Assert.True(Data.CanMove() || Data.textFactory.IsPlaying());
+		Assert.Contains("currentRoom:ROOM_A2", SaveText("SaveFile0.txt"));
+	}
+
+	[Fact]
+	public void WalkingIntoADoorBuildsTheNextRoomBesideItsDoor()
+	{
+		Play("ROOM_A1", "RightDoor");
+		Engine.PressKey("right");
+		RunUntil(() => Player.currentRoom.name == "ROOM_A2(Clone)", 200);
+		Engine.ReleaseKey("right");
+		Assert.InRange(Player.transform.position.x - Player.currentRoom.transform.Find("LeftDoor").GetComponent<Room_To_Room>().GetSpawnPoint().x, 0, 0.2f);
+		Assert.Equal("ROOM_A2", Save.currentRoom);
+		Assert.Equal("LeftDoor", Save.currentDoor);
+		Assert.Equal(Player.currentRoom.transform.position.x, Camera.main.transform.position.x);
+	}
+
+	[Fact]
+	public void ABeatenBossesDoorLeadsToItsFinishedRoom()
+	{
+		Play("ROOM_A13", "LeftDoor");
+		Save.SetPlantBossDead();
+		Player.transform.position = Player.currentRoom.transform.Find("RightDoor").position;
+		Frames(2);
+		Assert.Equal("ROOM_A14_PLANTBOSS_FINISHED(Clone)", Player.currentRoom.name);
+	}
+
+	[Fact]
+	public void FallingOutOfTheRoomRespawnsThePlayerWithoutADeath()
+	{
+		Play("ROOM_A1", "RightDoor");
+		Frames(40);
+		Player.transform.position += new Vector3(0, -15, 0);
+		RunUntil(() => Data.PlayerIsDying());
+		RunUntil(() => !Data.PlayerIsDying());
+		Assert.Equal(0, Save.getDeaths());
+		Assert.Equal("ROOM_A1(Clone)", Player.currentRoom.name);
+	}
+
+	[Fact]
+	public void HiddenAreasFadeWhenEnteredAndAtOnceWithXray()
+	{
+		Play("ROOM_A4", "LeftDoor");
+		var area = Player.currentRoom.transform.Find("HIDDEN_TRIGGER/HiddenArea").GetComponent<Renderer>();
+		Assert.Equal(1f, area.sharedMaterial.color.a);
+		Player.transform.position = area.transform.parent.Find("HiddenArea_Trigger_On").position;
+		Frames(20);
+		Assert.Equal(0.5f, area.sharedMaterial.color.a, 3);
+		Assert.True(Save.hasSeenStory("FIRSTHIDDENAREA") || Data.textFactory.IsPlaying("FIRSTHIDDENAREA"));
+
+		Save.AddSpell("XRAY");
+		Data.NewPlayer("ROOM_A4", "LeftDoor");
+		Frames(20);
+		Assert.Equal(0.5f, Player.currentRoom.transform.Find("HIDDEN_TRIGGER/HiddenArea").GetComponent<Renderer>().sharedMaterial.color.a, 3);
+	}
+}

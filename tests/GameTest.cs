@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the start program does, in a fresh data folder, and drives it as a player would.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "platformer-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest() { Launch(); }
+
+	protected void Launch()
+	{
+		Program.Start(dataPath);
+		Frames(5);
+	}
+
+	protected static Game_Data Data { get { return GameObject.Find("GAME_DATA").GetComponent<Game_Data>(); } }
+	protected static Controls Player { get { return Data.thePlayer; } }
+	protected static Menu TheMenu { get { return Data.gameControl.theMenu; } }
+	protected static SaveIO.SaveFile Save { get { return Data.SaveFile(); } }
+
+	protected static void Frames(int count) { Program.Frames(count); }
+	protected static GameObject Find(string name)
+	{
+		var go = GameObject.Find(name);
+		Assert.True(go != null, "nothing active is named " + name);
+		return go;
+	}
+	protected static void Click(string name) { Engine.Click(Find(name)); Frames(1); }
+	protected static void RunUntil(Func<bool> done, int maxFrames = 3000)
+	{
+		for(int i = 0; i < maxFrames && !done(); i++) Frames(1);
+		Assert.True(done(), "still waiting after " + maxFrames + " frames");
+	}
+	protected static void Hold(string key, int frames)
+	{
+		Engine.PressKey(key);
+		Frames(frames);
+		Engine.ReleaseKey(key);
+		Frames(1);
+	}
+	protected static string SaveText(string file) { return File.ReadAllText(Path.Combine(Application.persistentDataPath, file)); }
+
+	// A new game in the slot, from the main menu to the intro room.
+	protected static void NewGame(int slot = 1)
+	{
+		Click("MainMenu_PLAY");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("PlayMenu_NEWGAME" + slot);
+		RunUntil(() => Player != null);
+		Frames(2);
+	}
+
+	// A new game past the intro, then the player put in the room at the door.
+	protected static void Play(string room = "ROOM_A1", string door = "RightDoor")
+	{
+		NewGame();
+		Click("SkipCinematic");
+		Frames(2);
+		Data.NewPlayer(room, door);
+		Frames(2);
+	}
+
+	// A fireball of the level, sent at the target as if it had flown there.
+	protected static void Fire(int level, GameObject target)
+	{
+		var fireball = UnityEngine.Object.Instantiate(Player.Fireball_Prefab, target.transform.position, Quaternion.identity);
+		fireball.GetComponent<Fireball_Script>().SetLevel(level);
+		Frames(1);
+	}
+
+	public void Dispose()
+	{
+		try { Directory.Delete(dataPath, true); } catch(IOException) { }
+		Assert.Empty(Engine.Errors);
+	}
+}

@@ -1,0 +1,46 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+	[Fact]
+	public void LaunchShowsTheMainMenuWithTheSlotSummaries()
+	{
+		Assert.NotNull(GameObject.Find("Menu(Clone)"));
+		Assert.Equal(TheMenu.mainMenu.transform.position, Camera.main.transform.position);
+		Assert.Contains("1.0", TheMenu.versionText.text);
+		Assert.Contains("No Current", TheMenu.loadGameText1.text);
+		Assert.True(Data.textFactory.FinishedLoading());
+		Assert.True(Data.saveIO.mySaveFiles.Length == 3);
+		Assert.True(PlayerPrefs.HasKey("GPlay"));
+	}
+
+	[Fact]
+	public void SlotSummariesSurviveARestart()
+	{
+		NewGame(2);
+		Click("SkipCinematic");
+		Frames(2);
+		Save.PlayerDied();
+		Launch();
+		Assert.Contains("Progress:", TheMenu.loadGameText2.text);
+		Assert.Contains("Deaths:      1", TheMenu.loadGameText2.text);
+		Assert.Contains("No Current", TheMenu.loadGameText1.text);
+	}
+
+	[Fact]
+	public void ButtonsScrollTheCameraAndTapsWhileMovingAreIgnored()
+	{
+		Click("MainMenu_OPTIONS");
+		Assert.True(TheMenu.IsMoving());
+		Click("MainMenu_PLAY");
+		RunUntil(() => !TheMenu.IsMoving());
+		Assert.Equal(TheMenu.optionsMenu.transform.position, Camera.main.transform.position);
+		Click("PlayMenu_BACK");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("MainMenu_ACHIEVEMENTS");
+		RunUntil(() => !TheMenu.IsMoving());
+		Assert.Equal(TheMenu.achievementsMenu.transform.position, Camera.main.transform.position);
+	}
+}
