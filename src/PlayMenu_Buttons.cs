@@ -124,6 +124,7 @@ public class PlayMenu_Buttons : MonoBehaviour
 		{
 			if(!Gplay.IsAuthenticated())
 			{
+				triedToLogin = true;
 				Gplay.SignIn();
 			}
 			else
