@@ -352,7 +352,8 @@ public static partial class MainScene
 		var floor = Box(New("Floor", room, 0, -3), 30, 1, false);
 		floor.tag = "Brick";
 		floor.layer = LayerMask.NameToLayer("Physics_Stop");
-		Add<OutsideBounds>(Box(New("Bounds", room), 40, 20, true));
+		var bounds = Add<OutsideBounds>(Box(New("Bounds", room), 40, 20, true));
+		bounds.GetComponent<BoxCollider>().size = new Vector3(40, 20, 20);
 
 		string baseName = name.Replace("_FINISHED", string.Empty);
 		int index = Array.IndexOf(Chain, baseName);

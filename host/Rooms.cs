@@ -352,7 +352,7 @@ public static partial class MainScene
 		trigger.runecollection = New("RuneCollection", room, 0, 3);
 		for(int i = 0; i < 20; i++)
 		{
-			var rune = Rune(New("RuneSlot" + i, trigger.runecollection, -5 + i * 0.5f, 0));
+			var rune = Rune(New("RuneSlot" + i, trigger.runecollection, -5 + i * 0.4f, 0));
 			rune.canBePickedUp = false;
 			Body(rune.gameObject, false);
 		}

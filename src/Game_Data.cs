@@ -373,6 +373,13 @@ public class Game_Data : MonoBehaviour
 		inChallengeMode = true;
 		NewPlayer("ROOM_A14_PLANTBOSS", "ChallengeEntrance");
 		
+		// The room's scripts reset the fight in their Start, so the challenge starts a frame later.
+		StartCoroutine(StartPlantChallenge());
+	}
+	
+	private IEnumerator StartPlantChallenge()
+	{
+		yield return null;
 		// This must follow NewPlayer, which sets currentDoor to the challenge entrance.
 		thePlayer.currentDoor.GetComponent<ChallengeModeStart_Plant>().StartChallenge();
 	}

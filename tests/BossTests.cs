@@ -6,17 +6,6 @@ public class BossTests : GameTest
 {
 	static Transform Room { get { return Player.currentRoom.transform; } }
 
-	// Hits the target with fireballs until its hearts are gone.
-	static void Kill(GameObject target, Life_Point_Collection hearts, int level = 4)
-	{
-		while(!hearts.IsDead()) { Fire(level, target); Frames(2); }
-	}
-
-	static void DismissPopups()
-	{
-		for(int i = 0; i < 5 && Data.popupOnScreen; i++) { Click("Popup(Clone)"); Frames(2); }
-	}
-
 	// The light explosion takes the player back to the door he entered the boss room by.
 	static void AssertReturnedPastTheBossDoor(string bossRoom, string roomBefore)
 	{
@@ -102,8 +91,7 @@ public class BossTests : GameTest
 		var blobs = collection.jellyBosses.ToList();
 		RunUntil(() => blobs.All(b => b.gameObject.activeSelf), 600);
 		Assert.True(Player.myHearts.gameObject.activeSelf);
-		while(blobs.Any(b => !b.myHearts.IsDead()))
-			foreach(var blob in blobs.Where(b => !b.myHearts.IsDead())) { Fire(4, blob.gameObject); Frames(2); }
+		KillBlobs(blobs);
 		RunUntil(() => Save.jellyBossDead, 300);
 		Assert.True(Data.SaveFileAlpha().HasAchievement(AchID.Achievement_JellyBoss));
 		AssertReturnedPastTheBossDoor("ROOM_A35_JELLYBOSS", "ROOM_A34");

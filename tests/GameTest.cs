@@ -73,6 +73,26 @@ public abstract class GameTest : IDisposable
 		Frames(1);
 	}
 
+	// Hits the target with fireballs until its hearts are gone.
+	protected static void Kill(GameObject target, Life_Point_Collection hearts)
+	{
+		for(int i = 0; i < 50 && !hearts.IsDead(); i++) { Fire(4, target); Frames(2); }
+		Assert.True(hearts.IsDead(), target.name + " is still alive");
+	}
+
+	// Round after round, one fireball a blob, so they stay within a heart of each other.
+	protected static void KillBlobs(System.Collections.Generic.List<JellyBoss> blobs)
+	{
+		for(int round = 0; round < 5; round++)
+			foreach(var blob in blobs) if(!blob.myHearts.IsDead()) { Fire(4, blob.gameObject); Frames(2); }
+		Assert.All(blobs, b => Assert.True(b.myHearts.IsDead()));
+	}
+
+	protected static void DismissPopups()
+	{
+		for(int i = 0; i < 5 && Data.popupOnScreen; i++) { Click("Popup(Clone)"); Frames(2); }
+	}
+
 	public void Dispose()
 	{
 		try { Directory.Delete(dataPath, true); } catch(IOException) { }

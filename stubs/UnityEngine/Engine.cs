@@ -23,7 +23,8 @@ namespace UnityEngine
 		// Exceptions the scripts threw; the engine logs them and goes on, as Unity does.
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		class Routine { public MonoBehaviour owner; public IEnumerator body; public object wait; public float until; public Coroutine handle; }
+		class Routine { public MonoBehaviour owner; public IEnumerator body; public object wait; public float until; public int frame; public Coroutine handle; }
+		static int frameCount;
 
 		// Clears the whole engine, with its data folder for PlayerPrefs and saves.
 		public static void Reset(string persistentDataPath)
@@ -102,10 +103,12 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
+			frameCount++;
 			if(mouseUp != null) { var up = mouseUp; mouseUp = null; Send(up, "OnMouseUp", null, false); }
+			// Start comes before a new script's first physics message and first Update.
+			StartNew();
 			Physics.Step(deltaTime);
-			foreach(var mb in Behaviours())
-				if(!mb.started && Alive(mb)) { mb.started = true; Call(mb, "Start"); }
+			StartNew();
 			foreach(var mb in Behaviours()) if(mb.started && Alive(mb)) Call(mb, "Update");
 			RunRoutines();
 			foreach(var mb in Behaviours()) if(mb.started && Alive(mb)) Call(mb, "LateUpdate");
@@ -114,6 +117,12 @@ namespace UnityEngine
 					foreach(var c in go.components) if(c is ParticleSystem ps) ps.Advance(deltaTime);
 			Input.EndFrame();
 			FlushDestroyed();
+		}
+
+		static void StartNew()
+		{
+			foreach(var mb in Behaviours())
+				if(!mb.started && Alive(mb)) { mb.started = true; Call(mb, "Start"); }
 		}
 
 		static List<MonoBehaviour> Behaviours()
@@ -233,6 +242,7 @@ namespace UnityEngine
 			}
 			catch(Exception e) { Errors.Add(e); Debug.LogException(e); r.handle.done = true; return false; }
 			r.wait = r.body.Current;
+			r.frame = frameCount;
 			if(r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
 			return true;
 		}
@@ -243,7 +253,9 @@ namespace UnityEngine
 			{
 				if(!routines.Contains(r)) continue;
 				if(r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) { routines.Remove(r); continue; }
-				bool ready = r.wait is WaitForSeconds ? Time.time >= r.until - 1e-4f
+				// A routine goes on no sooner than the frame after it yielded.
+				bool ready = r.frame == frameCount ? false
+					: r.wait is WaitForSeconds ? Time.time >= r.until - 1e-4f
 					: r.wait is WWW www ? www.isDone
 					: r.wait is Coroutine c ? c.done : true;
 				if(ready && !Advance(r)) routines.Remove(r);
