@@ -75,6 +75,12 @@ public class ServiceTests : GameTest
 		Assert.Contains(Countly.Instance.Events, e => e.Key == "Deaths" && e.Count == 1);
 	}
 
+	// Frames paced in real time, so the HTTP answers can arrive.
+	static void RunRealTime(System.Func<bool> done)
+	{
+		RunUntil(() => { System.Threading.Thread.Sleep(5); return done(); }, 1000);
+	}
+
 	[Fact]
 	public void WebLinksAskTheRedirectServiceAndOpenItsAddress()
 	{
@@ -83,7 +89,7 @@ public class ServiceTests : GameTest
 		var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
 		var server = Task.Run(async () =>
 		{
-			for(int i = 0; i < 2; i++)
+			for(int i = 0; i < 3; i++)
 			{
 				using var client = await listener.AcceptTcpClientAsync();
 				var stream = client.GetStream();
@@ -98,9 +104,16 @@ public class ServiceTests : GameTest
 		try
 		{
 			Click("MainMenu_FACEBOOK");
-			RunUntil(() => Application.OpenedURLs.Count == 2 || server.IsFaulted, 600);
+			RunRealTime(() => Application.OpenedURLs.Count == 2 || server.IsFaulted);
 			Assert.Equal(new[] { "https://page.example/Facebook", "https://page.example/Facebook2" }, Application.OpenedURLs);
 			Assert.Contains("redirect.php?device=NA&destination=Facebook", asked.First());
+
+			Application.OpenedURLs.Clear();
+			Click("MainMenu_TWITTER");
+			RunRealTime(() => Application.OpenedURLs.Count == 1 || server.IsFaulted);
+			Engine.LeaveApp();
+			Frames(60);
+			Assert.Equal(new[] { "https://page.example/Twitter" }, Application.OpenedURLs);
 
 			Click("MainMenu_STOLENGAME");
 			Assert.Contains("GameStolen.html", Application.OpenedURLs.Last());

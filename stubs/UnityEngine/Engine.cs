@@ -138,8 +138,8 @@ namespace UnityEngine
 		// The engine's messages to a script run here: an exception is logged and the frame goes on.
 		internal static void Call(Component target, string name, object arg = null, bool withArg = false)
 		{
-			var m = FindMethod(target.GetType(), name, withArg ? 1 : 0);
-			if(m == null && !withArg) m = FindMethod(target.GetType(), name, 1);
+			// A message's argument may be left out by the receiver, as the engine allows.
+			var m = FindMethod(target.GetType(), name, withArg ? 1 : 0) ?? FindMethod(target.GetType(), name, withArg ? 0 : 1);
 			if(m == null) return;
 			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch(TargetInvocationException e) { Errors.Add(e.InnerException); Debug.LogException(e.InnerException); }
