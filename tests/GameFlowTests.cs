@@ -67,7 +67,7 @@ public class GameFlowTests : GameTest
 		Click("SkipCinematic");
 		Frames(2);
 		Assert.Equal("ROOM_A2(Clone)", Player.currentRoom.name);
-		Assert.True(Data.CanMove() || Data.textFactory.IsPlaying());
+		Assert.True(Data.textFactory.IsPlaying("AFTERCINEMATIC"));
 		Assert.Contains("currentRoom:ROOM_A2", SaveText("SaveFile0.txt"));
 	}
 

@@ -60,7 +60,7 @@ public abstract class GameTest : IDisposable
 	{
 		NewGame();
 		Click("SkipCinematic");
-		Frames(2);
+		RunUntil(() => !Data.textFactory.IsPlaying(), 600);
 		Data.NewPlayer(room, door);
 		Frames(2);
 	}

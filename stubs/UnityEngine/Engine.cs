@@ -77,8 +77,8 @@ namespace UnityEngine
 		public static void ReleaseKey(string name) { Input.Release(name); }
 		public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
 		public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
-		// The press now; the release at the start of the next frame, as a real click spans frames.
-		public static void Click(GameObject go) { Send(go, "OnMouseDown", null, false); mouseUp = go; }
+		// The press ends its own frame; the release comes at the start of the next, as a real click spans frames.
+		public static void Click(GameObject go) { Send(go, "OnMouseDown", null, false); FlushDestroyed(); mouseUp = go; }
 		static GameObject mouseUp;
 		public static IEnumerable<T> Active<T>()
 		{
