@@ -42,7 +42,7 @@ public static partial class MainScene
 	// Registers the rooms and the scene; Engine.LoadScene("mainScene") then builds it.
 	public static void Register()
 	{
-		Engine.BuildAsset(() => { foreach(var name in AllRooms()) Engine.RegisterResource(name, BuildRoom(name)); return 0; });
+		Engine.BuildAsset(() => { foreach(var name in AllRooms()) Engine.RegisterResource(name, BuildRoom(name)); });
 		Engine.RegisterScene("mainScene", Build);
 	}
 
@@ -74,7 +74,6 @@ public static partial class MainScene
 			data.textFactoryPrefab = BuildTextFactory();
 			data.popupPrefab = BuildPopup();
 			data.thePlayerPrefab = BuildPlayer();
-			return 0;
 		});
 	}
 

@@ -13,21 +13,22 @@ public class EndgameTests : GameTest
 		return count;
 	}
 
-	static void CollectRunes(int count)
+	// Enters the rune room with that many runes, and walks into its trigger.
+	static void EnterRuneRoom(int runes)
 	{
-		for(int i = 0; i < count; i++) Save.AddRune("RUNE_" + i);
+		Play("ROOM_A41", "LeftDoor");
+		for(int i = 0; i < runes; i++) Save.AddRune("RUNE_" + i);
+		Data.NewPlayer("ROOM_A41", "LeftDoor");
+		Frames(2);
+		Assert.Equal(runes, ActiveChildren(Room.Find("RuneCollection")));
+		Player.transform.position = Room.Find("RuneRoomTrigger").position;
+		Frames(2);
 	}
 
 	[Fact]
 	public void WithTwentyRunesTheyFlyIntoTheKeyThatUnlocksChallengeMode()
 	{
-		Play("ROOM_A41", "LeftDoor");
-		CollectRunes(20);
-		Data.NewPlayer("ROOM_A41", "LeftDoor");
-		Frames(2);
-		Assert.Equal(20, ActiveChildren(Room.Find("RuneCollection")));
-		Player.transform.position = Room.Find("RuneRoomTrigger").position;
-		Frames(2);
+		EnterRuneRoom(20);
 		var key = Room.Find("KeyHolder/key");
 		RunUntil(() => key.GetComponent<Rigidbody>().useGravity, 600);
 		RunUntil(() => key.GetComponent<Rigidbody>().velocity.y == 0 && key.position.y < 0, 300);
@@ -46,12 +47,7 @@ public class EndgameTests : GameTest
 	[Fact]
 	public void WithFewerRunesTheyFallAndTheRoomAsksForMore()
 	{
-		Play("ROOM_A41", "LeftDoor");
-		CollectRunes(5);
-		Data.NewPlayer("ROOM_A41", "LeftDoor");
-		Frames(2);
-		Assert.Equal(5, ActiveChildren(Room.Find("RuneCollection")));
-		Player.transform.position = Room.Find("RuneRoomTrigger").position;
+		EnterRuneRoom(5);
 		RunUntil(() => Data.textFactory.IsPlaying("RUNEROOM_MORERUNES"), 600);
 		Assert.False(Data.SaveFileAlpha().ChallengeModeUnlocked());
 	}

@@ -42,5 +42,13 @@ public class MenuTests : GameTest
 		Click("MainMenu_ACHIEVEMENTS");
 		RunUntil(() => !TheMenu.IsMoving());
 		Assert.Equal(TheMenu.achievementsMenu.transform.position, Camera.main.transform.position);
+		Click("PlayMenu_BACK");
+		RunUntil(() => !TheMenu.IsMoving());
+		Click("MainMenu_CREDITS");
+		RunUntil(() => !TheMenu.IsMoving());
+		Assert.Equal(TheMenu.creditMenu.transform.position, Camera.main.transform.position);
+		Click("MainMenu_NEWS");
+		Click("MainMenu_CLOSENEWS");
+		Assert.Null(GameObject.Find("News"));
 	}
 }

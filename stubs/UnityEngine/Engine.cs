@@ -46,11 +46,11 @@ namespace UnityEngine
 		}
 
 		// Objects made inside build are prefabs and assets: not in the scene, and sent no messages.
-		public static T BuildAsset<T>(Func<T> build)
+		public static void BuildAsset(Action build)
 		{
 			bool was = buildingAssets;
 			buildingAssets = true;
-			try { return build(); } finally { buildingAssets = was; }
+			try { build(); } finally { buildingAssets = was; }
 		}
 		internal static void Register(GameObject go)
 		{
@@ -230,7 +230,6 @@ namespace UnityEngine
 			if(Advance(r)) routines.Add(r);
 			return r.handle;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == (object)owner); }
 		static void StopCoroutines(GameObject go) { routines.RemoveAll(r => r.owner.go == go); }
 
 		// Runs the routine to its next yield; false when it has ended.

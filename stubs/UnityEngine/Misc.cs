@@ -33,9 +33,7 @@ namespace UnityEngine
 
 		static string Name(KeyCode key) { return key.ToString().ToLower(); }
 		public static bool GetKey(string name) { return held.Contains(name); }
-		public static bool GetKey(KeyCode key) { return GetKey(Name(key)); }
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
-		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
 		public static bool GetKeyUp(string name) { return up.Contains(name); }
 		public static bool GetKeyUp(KeyCode key) { return GetKeyUp(Name(key)); }
 
@@ -128,7 +126,6 @@ namespace UnityEngine
 				if(!ownMaterial) { sharedMaterial = new Material(sharedMaterial); ownMaterial = true; }
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; ownMaterial = true; }
 		}
 	}
 	public class MeshRenderer : Renderer { }
@@ -171,7 +168,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogException(Exception e) { Console.Error.WriteLine(e); }
 	}
 
@@ -199,7 +195,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static int GetInt(string key) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : 0; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static string GetString(string key) { return Values.TryGetValue(key, out var v) ? v : string.Empty; }
 		public static void SetString(string key, string value) { Values[key] = value.Replace("\n", " "); }
 		public static void Save()
 		{

@@ -38,7 +38,6 @@ namespace UnityEngine
 		public int layer;
 
 		public GameObject(string name) : this(name, true) { }
-		public GameObject() : this("New Game Object", true) { }
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -136,7 +135,6 @@ namespace UnityEngine
 			var m = Engine.FindMethod(GetType(), methodName, 0);
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
 		}
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public enum Space { World, Self }

@@ -59,9 +59,8 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic;
 		public float drag;
-		public float mass = 1;
 
-		public void AddForce(Vector3 force) { velocity += force * Time.deltaTime / mass; }
+		public void AddForce(Vector3 force) { velocity += force * Time.deltaTime; }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
 
