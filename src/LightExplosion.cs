@@ -83,8 +83,6 @@ public class LightExplosion : MonoBehaviour {
 					{
 						gameData.inChallengeMode = true;
 						gameData.NewPlayer(difRoom, difDoor);
-						// Set before the challenge start turns the hearts on, so they carry over.
-						gameData.thePlayer.SetChallengeHealth(health);
 						// Only one kind of challenge start is expected on the arrival door; the
 						// first one found is started.
 						if(gameData.thePlayer.currentDoor.GetComponent("ChallengeModeStart_Slime") != null)
@@ -99,6 +97,7 @@ public class LightExplosion : MonoBehaviour {
 						{
 							gameData.thePlayer.currentDoor.GetComponent<ChallengeModeStart_Jelly>().StartChallenge();
 						}
+						gameData.thePlayer.SetChallengeHealth(health);
 					}
 				}
 				else
