@@ -55,14 +55,12 @@ public class EndgameTests : GameTest
 	[Fact]
 	public void ChallengeModeRunsTheFourBossesWithHeartsCarriedOver()
 	{
-		Click("MainMenu_PLAY");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_PLAY");
 		Click("PlayMenu_CHALLENGEMODE");
 		Frames(2);
 		Assert.False(TheMenu.IsMoving());
 		Data.SaveFileAlpha().UnlockChallengeMode();
-		Click("PlayMenu_CHALLENGEMODE");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("PlayMenu_CHALLENGEMODE");
 		Click("PlayMenu_PLAYCHALLENGEMODE");
 		RunUntil(() => Player != null);
 		Assert.True(Data.inChallengeMode);

@@ -6,8 +6,7 @@ public class GameFlowTests : GameTest
 	[Fact]
 	public void NewGameAsksToConfirmOverProgressAndLoadGameReturnsToTheSavedDoor()
 	{
-		Click("MainMenu_PLAY");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_PLAY");
 		Click("PlayMenu_LOADGAME1");
 		Frames(5);
 		Assert.False(TheMenu.IsMoving());
@@ -18,13 +17,10 @@ public class GameFlowTests : GameTest
 		Click("Pause_Quit");
 		Frames(5);
 		Assert.True(Player == null);
-		Click("MainMenu_PLAY");
-		RunUntil(() => !TheMenu.IsMoving());
-		Click("PlayMenu_NEWGAME1");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_PLAY");
+		ClickAndSettle("PlayMenu_NEWGAME1");
 		Assert.Equal(TheMenu.playMenuConfirm.transform.position, Camera.main.transform.position);
-		Click("PlayMenu_NEWGAME_CONFIRM_NO");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("PlayMenu_NEWGAME_CONFIRM_NO");
 
 		Click("PlayMenu_LOADGAME1");
 		RunUntil(() => Player != null);
@@ -38,10 +34,8 @@ public class GameFlowTests : GameTest
 	{
 		Play("ROOM_A3", "LeftDoor");
 		Data.CloseGame();
-		Click("MainMenu_PLAY");
-		RunUntil(() => !TheMenu.IsMoving());
-		Click("PlayMenu_NEWGAME1");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_PLAY");
+		ClickAndSettle("PlayMenu_NEWGAME1");
 		Click("PlayMenu_NEWGAME_CONFIRM_YES");
 		RunUntil(() => Player != null);
 		Assert.Equal("ROOM_A1_INTRO(Clone)", Player.currentRoom.name);

@@ -31,6 +31,12 @@ public abstract class GameTest : IDisposable
 		return go;
 	}
 	protected static void Click(string name) { Engine.Click(Find(name)); Frames(1); }
+	// Clicks a menu button and waits for the camera to reach the menu it scrolls to.
+	protected static void ClickAndSettle(string name)
+	{
+		Click(name);
+		RunUntil(() => !TheMenu.IsMoving());
+	}
 	protected static void RunUntil(Func<bool> done, int maxFrames = 3000)
 	{
 		for(int i = 0; i < maxFrames && !done(); i++) Frames(1);
@@ -48,8 +54,7 @@ public abstract class GameTest : IDisposable
 	// A new game in the slot, from the main menu to the intro room.
 	protected static void NewGame(int slot = 1)
 	{
-		Click("MainMenu_PLAY");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_PLAY");
 		Click("PlayMenu_NEWGAME" + slot);
 		RunUntil(() => Player != null);
 		Frames(2);

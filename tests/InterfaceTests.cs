@@ -68,8 +68,7 @@ public class InterfaceTests : GameTest
 	public void SoundTogglesItsSettingVolumeAndIcons()
 	{
 		Assert.Equal(1, Camera.main.GetComponent<AudioSource>().volume);
-		Click("MainMenu_OPTIONS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_OPTIONS");
 		Click("SoundButton");
 		Frames(1);
 		Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
@@ -89,13 +88,10 @@ public class InterfaceTests : GameTest
 		Data.CloseGame();
 		Frames(2);
 		Assert.Contains("Progress:", TheMenu.loadGameText1.text);
-		Click("MainMenu_OPTIONS");
-		RunUntil(() => !TheMenu.IsMoving());
-		Click("Erase_QUESTION");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_OPTIONS");
+		ClickAndSettle("Erase_QUESTION");
 		Assert.Equal(TheMenu.deleteGameConfirm.transform.position, Camera.main.transform.position);
-		Click("Erase_YES");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("Erase_YES");
 		Assert.Equal(TheMenu.mainMenu.transform.position, Camera.main.transform.position);
 		Assert.Contains("No Current", TheMenu.loadGameText1.text);
 		Assert.False(Data.SaveFileAlpha().ChallengeModeUnlocked());

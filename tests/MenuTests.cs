@@ -34,18 +34,13 @@ public class MenuTests : GameTest
 	{
 		Click("MainMenu_OPTIONS");
 		Assert.True(TheMenu.IsMoving());
-		Click("MainMenu_PLAY");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_PLAY");
 		Assert.Equal(TheMenu.optionsMenu.transform.position, Camera.main.transform.position);
-		Click("PlayMenu_BACK");
-		RunUntil(() => !TheMenu.IsMoving());
-		Click("MainMenu_ACHIEVEMENTS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("PlayMenu_BACK");
+		ClickAndSettle("MainMenu_ACHIEVEMENTS");
 		Assert.Equal(TheMenu.achievementsMenu.transform.position, Camera.main.transform.position);
-		Click("PlayMenu_BACK");
-		RunUntil(() => !TheMenu.IsMoving());
-		Click("MainMenu_CREDITS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("PlayMenu_BACK");
+		ClickAndSettle("MainMenu_CREDITS");
 		Assert.Equal(TheMenu.creditMenu.transform.position, Camera.main.transform.position);
 		Click("MainMenu_NEWS");
 		Click("MainMenu_CLOSENEWS");

@@ -99,8 +99,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void QwertzJumpsWithYAndTheBookNamesIt()
 	{
-		Click("MainMenu_OPTIONS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_OPTIONS");
 		Click("Keyboard_QWERTZ");
 		Frames(1);
 		Play();

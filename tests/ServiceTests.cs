@@ -22,8 +22,7 @@ public class ServiceTests : GameTest
 		Assert.Equal(100, PlayGamesPlatform.Progress["Achievement_AllRunes"]);
 		Assert.Contains("Achievement_AllRunes", SaveText("SaveFileAlpha.txt"));
 
-		Click("MainMenu_ACHIEVEMENTS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_ACHIEVEMENTS");
 		var unlocked = Find("Achievement_AllRunes");
 		Assert.Equal("Achievement_AllRunes_Unlocked", unlocked.GetComponent<Renderer>().material.mainTexture.name);
 		Assert.Equal("Locked", Find("Achievement_JellyBoss").GetComponent<Renderer>().material.mainTexture.name);
@@ -34,8 +33,7 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void TheCheatOrderOfAchievementsTogglesAllSpells()
 	{
-		Click("MainMenu_ACHIEVEMENTS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_ACHIEVEMENTS");
 		foreach(var id in new[] { "SlimeBoss", "PlantBoss", "NoDeaths", "FinishGame", "SpiderBoss" }) Click("Achievement_" + id);
 		Assert.True(Data.debugMode_AllSpells);
 		Assert.True(Data.SaveFile(0).HasSpell("Dash"));
@@ -47,8 +45,7 @@ public class ServiceTests : GameTest
 	public void SignInIsTriedOnceAndTheLabelsFollowIt()
 	{
 		Assert.Equal(0, PlayerPrefs.GetInt("GPlay"));
-		Click("MainMenu_ACHIEVEMENTS");
-		RunUntil(() => !TheMenu.IsMoving());
+		ClickAndSettle("MainMenu_ACHIEVEMENTS");
 		Assert.True(Find("GooglePlayFirstTime").activeSelf);
 		Click("PlayMenu_GOOGLEPLAY");
 		Frames(1);
