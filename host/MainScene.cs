@@ -278,7 +278,9 @@ public static partial class MainScene
 	static PlayerDeath BuildPlayerDeath()
 	{
 		var death = Add<PlayerDeath>(New("PlayerDeath"));
-		death.blackMesh = New("BlackMesh", death.gameObject);
+		// Game_Data puts PlayerDeath one unit in front of the interface (z -1); the cover stands one unit in
+		// front of the interface camera (z -9), so the dying player's copy flies at the camera's depth.
+		death.blackMesh = New("BlackMesh", death.gameObject, 0, 0, -8);
 		death.explosionParticles = Particles("DeathExplosion", death.gameObject, false, 2);
 		death.myPlayer = New("DeathPlayer", death.gameObject);
 		return death;
@@ -348,9 +350,11 @@ public static partial class MainScene
 	{
 		var room = New(name, null, RoomX, 0);
 		Add<Room_Info>(room);
-		var floor = Box(New("Floor", room, 0, -3), 30, 1, false);
-		floor.tag = "Brick";
-		floor.layer = LayerMask.NameToLayer("Physics_Stop");
+		// Floor, ceiling and end walls hold the player: a room is left only through a door.
+		Brick(room, "Floor", 0, -3, 30, 1);
+		Brick(room, "Ceiling", 0, 5, 30, 1);
+		Brick(room, "LeftWall", -11, 1, 1, 9);
+		Brick(room, "RightWall", 11, 1, 1, 9);
 		var bounds = Add<OutsideBounds>(Box(New("Bounds", room), 40, 20, true));
 		bounds.GetComponent<BoxCollider>().size = new Vector3(40, 20, 20);
 
@@ -380,10 +384,23 @@ public static partial class MainScene
 		return room;
 	}
 
-	// The doors into a boss room lead to its finished version once the boss is dead.
+	static void Brick(GameObject room, string name, float x, float y, float width, float height)
+	{
+		var brick = Box(New(name, room, x, y), width, height, false);
+		brick.tag = "Brick";
+		brick.layer = LayerMask.NameToLayer("Physics_Stop");
+	}
+
+	// The doors into a boss room lead to its finished version once the boss is dead. A door in an end
+	// wall reaches from the floor to the ceiling.
 	static GameObject Door(GameObject room, string name, float x, float y, string toRoom, string toDoor, Room_To_Room.DIRECTION spawn)
 	{
 		var door = Box(New(name, room, x, y), 1, 1, true);
+		if(spawn == Room_To_Room.DIRECTION.LEFT || spawn == Room_To_Room.DIRECTION.RIGHT)
+		{
+			door.GetComponent<BoxCollider>().size = new Vector3(1, 7, 1);
+			door.GetComponent<BoxCollider>().center = new Vector3(0, 3, 0);
+		}
 		if(Bosses.TryGetValue(toRoom, out var type))
 		{
 			var boss = Add<Boss_Room_To_Room>(door);

@@ -17,15 +17,21 @@ public static partial class MainScene
 
 	static void Room2(GameObject room)
 	{
-		var pickup = Add<Pickup_Script>(Box(New("Pickup_WAND1", room, 2, -2), 1, 1, true));
+		Pickup(room, 2, PICKUP.WAND1, "You found a wand! Press X to shoot fireballs.", "Pickup_Wand1");
+		Story(room, "Room2_Hint", -6);
+	}
+
+	static Pickup_Script Pickup(GameObject room, float x, PICKUP type, string text, string story)
+	{
+		var pickup = Add<Pickup_Script>(Box(New("Pickup_" + type, room, x, -2), 1, 1, true));
 		pickup.mySprite = New("Sprite", pickup.gameObject);
 		pickup.particleIdle = Particles("IdleParticles", pickup.gameObject);
 		pickup.particleCollect = Particles("CollectParticles", pickup.gameObject, false, 0.5f);
 		pickup.MyTextures = new[] { new Texture() };
-		pickup.pickupType = PICKUP.WAND1;
-		pickup.pickupText = "You found a wand! Press X to shoot fireballs.";
-		pickup.storyText = "Pickup_Wand1";
-		Story(room, "Room2_Hint", -6);
+		pickup.pickupType = type;
+		pickup.pickupText = text;
+		pickup.storyText = story;
+		return pickup;
 	}
 
 	static void Room3(GameObject room)
@@ -46,7 +52,11 @@ public static partial class MainScene
 		off.removeArea = false;
 		off.opacityNeeded = 1;
 		Barrier(room, "Barrier1", 0, 1);
+		// The stronger wand lies between the barrier it breaks and the one it needs.
+		Pickup(room, 2, PICKUP.WAND2, "Your wand grows stronger! Its fireballs break stronger barriers.", "null");
 		Barrier(room, "Barrier2", 4, 2);
+		// The jump spell lies before the spikes of the next room, which a third of a jump can't clear.
+		Pickup(room, 7, PICKUP.JUMP1, "You can jump higher!", "null");
 	}
 
 	static void Room5(GameObject room)
@@ -115,7 +125,8 @@ public static partial class MainScene
 		var barrier = Add<BossBarrier>(New(name, room, x, -1));
 		barrier.myParticles1 = Particles("Particles1", barrier.gameObject);
 		barrier.myParticles2 = Particles("Particles2", barrier.gameObject);
-		barrier.myBarrier = Box(New("Wall", barrier.gameObject), 1, 3, false).GetComponent<BoxCollider>();
+		// The wall reaches from the floor to the ceiling.
+		barrier.myBarrier = Box(New("Wall", barrier.gameObject, 0, 2), 1, 7, false).GetComponent<BoxCollider>();
 		return barrier;
 	}
 

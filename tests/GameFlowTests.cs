@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +78,58 @@ public class GameFlowTests : GameTest
 		Assert.Equal("ROOM_A2", Save.currentRoom);
 		Assert.Equal("LeftDoor", Save.currentDoor);
 		Assert.Equal(Player.currentRoom.transform.position.x, Camera.main.transform.position.x);
+	}
+
+	// Holds a key until done, closing popups with SPACE as they come.
+	static void HoldUntil(string key, Func<bool> done, int maxFrames = 900)
+	{
+		Engine.PressKey(key);
+		RunUntil(() => { if(Data.popupOnScreen) Hold("space", 1); return done(); }, maxFrames);
+		Engine.ReleaseKey(key);
+	}
+	static bool At(string room, float x) { return Player.currentRoom.name == room + "(Clone)" && Player.transform.position.x > x; }
+
+	[Fact]
+	public void ANewPlayerGetsFromTheWandToThePlantBossDoorAtTheKeys()
+	{
+		NewGame();
+		Click("SkipCinematic");
+		HoldUntil("right", () => At("ROOM_A4", 94));
+		Hold("x", 1);
+		HoldUntil("right", () => At("ROOM_A4", 102.5f));
+		Hold("x", 1);
+		HoldUntil("right", () => At("ROOM_A5", 91));
+		// A shot from the way up of a jump flies over the plant's bullets and hits it.
+		Engine.PressKey("z");
+		Frames(2);
+		Hold("x", 1);
+		Engine.ReleaseKey("z");
+		var plant = Player.currentRoom.transform.Find("RedPlant");
+		RunUntil(() => plant == null, 200);
+		for(int i = 0; i < 600 && Engine.Active<NonExploding_EnemyBullet>().Any(); i++)
+			if(Player.grounded && Engine.Active<NonExploding_EnemyBullet>().Any(b => b.transform.position.x - Player.transform.position.x < 1.3f)) Hold("z", 1);
+			else Frames(1);
+		HoldUntil("right", () => At("ROOM_A5", 95));
+		Engine.PressKey("right");
+		Hold("z", 1);
+		HoldUntil("right", () => Player.currentRoom.name == "ROOM_A14_PLANTBOSS(Clone)", 3000);
+		Assert.Equal(0, Save.getDeaths());
+		Assert.Equal(new[] { "WAND1", "WAND2", "JUMP1" }, Save.spellsUnlocked);
+	}
+
+	[Fact]
+	public void JumpsCarryThePlayerOutOfARoomOnlyThroughItsDoor()
+	{
+		Play("ROOM_A1", "LeftDoor");
+		Save.AddSpell("JUMP1");
+		Engine.PressKey("right");
+		for(int i = 0; i < 300 && Player.currentRoom.name == "ROOM_A1(Clone)"; i++)
+		{
+			if(Player.grounded) Hold("z", 1); else Frames(1);
+			Assert.False(Data.PlayerIsDying());
+		}
+		Engine.ReleaseKey("right");
+		Assert.Equal("ROOM_A2(Clone)", Player.currentRoom.name);
 	}
 
 	[Fact]

@@ -116,13 +116,14 @@ public class PlayerTests : GameTest
 	public void DeathIsCountedSavedAndThePlayerComesBackAtTheDoor()
 	{
 		Play("ROOM_A5", "LeftDoor");
-		Frames(20);
-		Player.transform.position = Player.currentRoom.transform.Find("Spikes").position + new Vector3(0, 0.3f, 0);
-		RunUntil(() => Data.PlayerIsDying());
+		Engine.PressKey("right");
+		RunUntil(() => Data.PlayerIsDying(), 300);
+		Engine.ReleaseKey("right");
 		Assert.Equal(1, Save.getDeaths());
 		Assert.Contains("deaths:1", SaveText("SaveFile0.txt"));
 		int first = 0;
-		while(Data.PlayerIsDying()) { Frames(1); first++; }
+		while(Data.PlayerIsDying() && first < 600) { Frames(1); first++; }
+		Assert.False(Data.PlayerIsDying());
 		Assert.Equal(Player.currentRoom.transform.Find("LeftDoor").GetComponent<Room_To_Room>().GetSpawnPoint().x, Player.transform.position.x, 1);
 
 		Frames(40);
