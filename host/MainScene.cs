@@ -102,6 +102,13 @@ public static partial class MainScene
 		return body;
 	}
 	static TextMesh Text(string name, GameObject parent, float x = 0, float y = 0) { return Add<TextMesh>(New(name, parent, x, y)); }
+	// A label the scripts only switch on and off, with the placeholder text the inspector would give it.
+	static GameObject Label(string name, GameObject parent, string text, float x = 0, float y = 0)
+	{
+		var label = Text(name, parent, x, y);
+		label.text = text;
+		return label.gameObject;
+	}
 	static GameObject Inactive(GameObject go) { go.SetActive(false); return go; }
 	static ParticleSystem Particles(string name, GameObject parent, bool loop = true, float duration = 1)
 	{
@@ -150,8 +157,8 @@ public static partial class MainScene
 		menu.versionText = Text("VersionText", root, 0, -5);
 		menu.playMenu_NoChallenge = new Texture { name = "PlayMenu_NoChallenge" };
 		menu.playMenu_Challenge = new Texture { name = "PlayMenu_Challenge" };
-		menu.secret = Inactive(Text("Secret", root, 0, 4).gameObject);
-		menu.gameCenterWarning = Inactive(New("GameCenterWarning", root));
+		menu.secret = Inactive(Label("Secret", root, "All spells on", 0, 4));
+		menu.gameCenterWarning = Inactive(Label("GameCenterWarning", root, "Game Center is not signed in"));
 		menu.stolenGame = New("StolenGame", root, 0, 5);
 		var loadTexts = new TextMesh[3];
 		var finishPanels = new GameObject[3];
@@ -169,7 +176,7 @@ public static partial class MainScene
 		menu.finishGame1PercentText = percentTexts[0]; menu.finishGame2PercentText = percentTexts[1]; menu.finishGame3PercentText = percentTexts[2];
 		menu.finishGame1InfoText = infoTexts[0]; menu.finishGame2InfoText = infoTexts[1]; menu.finishGame3InfoText = infoTexts[2];
 
-		var news = Inactive(Text("News", root, 0, 2).gameObject);
+		var news = Inactive(Label("News", root, "News", 0, 2));
 		foreach(MainMenu_Buttons.MAINMENU_BUTTONTYPE type in Enum.GetValues(typeof(MainMenu_Buttons.MAINMENU_BUTTONTYPE)))
 		{
 			var button = Add<MainMenu_Buttons>(New("MainMenu_" + type, type == MainMenu_Buttons.MAINMENU_BUTTONTYPE.CLOSENEWS ? news : menu.mainMenu));
@@ -201,9 +208,9 @@ public static partial class MainScene
 
 		var holder = New("AchievementHolder", menu.achievementsMenu);
 		var googlePlay = play("GOOGLEPLAY", menu.achievementsMenu, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.GOOGLEPLAY, 0);
-		googlePlay.googlePlayWarning = Text("GooglePlayWarning", googlePlay.gameObject);
-		googlePlay.googlePlayNoWarning = Text("GooglePlayNoWarning", googlePlay.gameObject);
-		googlePlay.googlePlayFirstTime = Text("GooglePlayFirstTime", googlePlay.gameObject);
+		googlePlay.googlePlayWarning = Label("GooglePlayWarning", googlePlay.gameObject, "Not signed in to Google Play: tap to try again").GetComponent<TextMesh>();
+		googlePlay.googlePlayNoWarning = Label("GooglePlayNoWarning", googlePlay.gameObject, "Google Play achievements").GetComponent<TextMesh>();
+		googlePlay.googlePlayFirstTime = Label("GooglePlayFirstTime", googlePlay.gameObject, "Tap to sign in to Google Play").GetComponent<TextMesh>();
 		googlePlay.achHolder = holder;
 		var achievementText = Text("AchievementText", menu.achievementsMenu, 0, -4);
 		var glow = New("AchievementGlow", menu.achievementsMenu);
@@ -225,8 +232,8 @@ public static partial class MainScene
 			button.myMenu = menu;
 		}
 		var sound = Add<SoundClick>(New("SoundButton", menu.optionsMenu, 0, 2));
-		sound.tick = New("SoundTick", sound.gameObject);
-		sound.cross = New("SoundCross", sound.gameObject);
+		sound.tick = Label("SoundTick", sound.gameObject, "Sound on");
+		sound.cross = Label("SoundCross", sound.gameObject, "Sound off");
 		Button("Keyboard_QWERTY", menu.optionsMenu, -2, -2, Interface_Controls.BUTTONTYPE.QWERTY);
 		Button("Keyboard_QWERTZ", menu.optionsMenu, 2, -2, Interface_Controls.BUTTONTYPE.QWERTZ);
 		return menu;
@@ -258,11 +265,12 @@ public static partial class MainScene
 		book.myBigBook = New("BigBook", bookObject);
 		book.centerPos = New("BookCenter", root, 0, 0);
 		book.theFlash = New("BookFlash", root, 0, 0, -4.5f);
-		book.titleText = Text("BookTitle", root, 0, 3);
-		book.tableOfContents = Text("BookContents", root, -3, 1);
-		book.infoText = Text("BookText", root, 2, 1);
-		book.closeText = Text("BookClose", root, 5, 3);
+		// The book's texts stand inside the map, so closing the book hides them with it.
 		var map = Add<Map>(Inactive(New("Map", root, 0, 0, -1)));
+		book.titleText = Text("BookTitle", map.gameObject, 0, 3);
+		book.tableOfContents = Text("BookContents", map.gameObject, -3, 1);
+		book.infoText = Text("BookText", map.gameObject, 2, 1);
+		book.closeText = Text("BookClose", map.gameObject, 5, 3);
 		map.rooms = New("Rooms", map.gameObject);
 		int i = 0;
 		foreach(var name in AllRooms()) New(name, map.rooms, -5 + (i % 11), 2 - (i++ / 11));

@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -47,15 +48,18 @@ public static class Program
 				case "release": Engine.ReleaseKey(arg); Frames(1); break;
 				case "frames": Frames(int.Parse(arg)); break;
 				case "show": Console.WriteLine(Screen()); break;
-				case "quit": return 0;
+				case "quit": PlayerPrefs.Save(); return 0;
 				case "": break;
 				default: Console.WriteLine("commands: click NAME | press KEY | release KEY | frames N | show | quit"); break;
 			}
 		}
+		// The engine writes PlayerPrefs when the application quits.
+		PlayerPrefs.Save();
 		return 0;
 	}
 
-	// The active texts, where the camera is, and the player's room and position.
+	// Where the camera is, the player's room and position, the active texts, the buttons a click reaches
+	// in a camera's view, and the player's hearts while they show.
 	public static string Screen()
 	{
 		var data = GameObject.Find("GAME_DATA").GetComponent<Game_Data>();
@@ -71,6 +75,21 @@ public static class Program
 			place = "menu " + (panel == null ? "(moving)" : panel.name);
 		}
 		var texts = Engine.Active<TextMesh>().Where(t => t.text.Trim() != string.Empty).Select(t => t.name + ": " + t.text.Replace("\n", " / "));
-		return "== " + place + ", camera at " + camera + "\n" + string.Join("\n", texts);
+		var cameras = Engine.Active<Camera>().ToList();
+		var buttons = Engine.Active<MonoBehaviour>().Where(b => TakesClicks(b.GetType()) && cameras.Any(c => InView(c, b.transform.position))).Select(b => b.name);
+		string hearts = data.thePlayer != null && data.thePlayer.myHearts.gameObject.activeInHierarchy ? "\nHearts: " + data.thePlayer.myHearts.GetHealth() : string.Empty;
+		return "== " + place + ", camera at " + camera + "\n" + string.Join("\n", texts) + "\nButtons: " + string.Join(", ", buttons) + hearts;
+	}
+
+	static bool TakesClicks(Type script)
+	{
+		const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		return script.GetMethod("OnMouseDown", any) != null || script.GetMethod("OnMouseUp", any) != null;
+	}
+
+	static bool InView(Camera camera, Vector3 position)
+	{
+		var offset = position - camera.transform.position;
+		return Math.Abs(offset.x) <= camera.orthographicSize * camera.aspect && Math.Abs(offset.y) <= camera.orthographicSize;
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -44,7 +46,24 @@ public class InterfaceTests : GameTest
 		Click("BookCloseButton");
 		RunUntil(() => !Data.IsGamePaused(), 200);
 		Assert.False(map.gameObject.activeSelf);
+		Assert.Null(GameObject.Find("BookText"));
 		Assert.True(Data.theInterface.pauseButton.activeSelf);
+	}
+
+	[Fact]
+	public void TheStartShowsTheButtonsAndLabelsAndKeepsPlayerPrefsAtQuit()
+	{
+		Environment.SetEnvironmentVariable("PLATFORMER_DATA", dataPath);
+		var output = new StringWriter();
+		Console.SetOut(output);
+		Console.SetIn(new StringReader("click MainMenu_OPTIONS\nframes 60\nclick SoundButton\nshow\nquit\n"));
+		Program.Main(new string[0]);
+		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+		Assert.Contains("Buttons: Erase_QUESTION, SoundButton, Keyboard_QWERTY, Keyboard_QWERTZ", output.ToString());
+		Assert.Contains("SoundCross: Sound off", output.ToString());
+		Assert.Contains("Kongregate: set up", output.ToString());
+		Launch();
+		Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
 	}
 
 	[Fact]
