@@ -153,7 +153,12 @@ public static partial class MainScene
 	{
 		var left = BossBarrierAt(room, "BossBarrierLeft", -7);
 		var right = BossBarrierAt(room, "BossBarrierRight", 8);
-		var podObject = New("BigPod", room, 6, 0);
+		// The pod and its plants sit in a row on a ledge at the top of a jump, so their bullets break on
+		// the ledge: the pod at the left end, then White, Red and Green. The player shoots each plant from
+		// a gap in the ledge two units left of it, and the pod from the gap two units right of it.
+		foreach(var ledge in new[] { new Vector2(-7, -4.25f), new Vector2(-2.75f, -0.25f), new Vector2(1.25f, 3.75f), new Vector2(5.25f, 8) })
+			Brick(room, "Ledge", (ledge.x + ledge.y) / 2, 2.6f, ledge.y - ledge.x, 0.3f);
+		var podObject = New("BigPod", room, -5.5f, 3.3f);
 		Add<SphereCollider>(podObject).isTrigger = true;
 		var pod = Add<BigPod_Script>(podObject);
 		pod.myLight = Light(room);
@@ -164,9 +169,9 @@ public static partial class MainScene
 		pod.ShootSpeed = 0.5f;
 		pod.firstShotStory = "PlantBoss_FirstShot";
 		pod.deadBossStory = "PlantBoss_Dead";
-		pod.GreenPlant = Plant(room, pod, "GreenPlant", 0, true, false);
-		pod.RedPlant = Plant(room, pod, "RedPlant", 2, false, false);
-		pod.WhitePlant = Plant(room, pod, "WhitePlant", 4, false, true);
+		pod.GreenPlant = Plant(room, pod, "GreenPlant", 6.5f, true, false);
+		pod.RedPlant = Plant(room, pod, "RedPlant", 2.5f, false, false);
+		pod.WhitePlant = Plant(room, pod, "WhitePlant", -1.5f, false, true);
 
 		var trigger = Add<PlantBoss_Trigger>(Box(New("PlantBossTrigger", room, -5, -2), 1, 3, true));
 		trigger.bigPod = pod;
@@ -181,7 +186,7 @@ public static partial class MainScene
 
 	static Podite_Script Plant(GameObject room, BigPod_Script boss, string name, float x, bool green, bool white)
 	{
-		var go = Box(New(name, room, x, 2), 1, 1, false);
+		var go = Box(New(name, room, x, 3.3f), 1, 1, false);
 		Add<SphereCollider>(go).isTrigger = true;
 		var plant = Add<Podite_Script>(go);
 		plant.bossPod = boss;
@@ -216,6 +221,15 @@ public static partial class MainScene
 				info.gameObject.tag = "Patrol_Info";
 				info.clockwise = clockwise;
 			}
+		// At each end of the floor between the player and the boss a marker turns the slimes back.
+		foreach(var end in new[] { -3.5f, 3.3f })
+		{
+			var info = Add<Slime_Patrol_Info>(Box(New("PatrolTurn" + end, room, end, -2), 0.5f, 0.5f, true));
+			info.gameObject.tag = "Patrol_Info";
+			info.clockwise = end < 0;
+			info.switchClockwise = true;
+			info.intendedScale = new Vector3(end < 0 ? -1 : 1, 0, 0);
+		}
 		boss.leftRunPos = Box(New("LeftRunPos", room, -5, -1.5f), 0.5f, 2, true);
 		boss.rightRunPos = Box(New("RightRunPos", room, 9, -1.5f), 0.5f, 2, true);
 		boss.myDeathParticles1 = OneShot("DeathParticles1", bossObject);
@@ -248,14 +262,18 @@ public static partial class MainScene
 	static void SpiderBoss(GameObject room)
 	{
 		var barrier = BossBarrierAt(room, "BossBarrier", -7);
-		var arena = New("Arena", room, 2, 1);
+		// The webs hang on a ledge at the top of a jump, the queen above them, so her bullets break on the
+		// ledge; the player shoots each web from a gap two units left of it.
+		foreach(var ledge in new[] { new Vector2(-7, -3.75f), new Vector2(-2.25f, 0.25f), new Vector2(1.75f, 4.25f), new Vector2(5.75f, 8) })
+			Brick(room, "Ledge", (ledge.x + ledge.y) / 2, 2.6f, ledge.y - ledge.x, 0.3f);
+		var arena = New("Arena", room, 0, 4.3f);
 		var spiderObject = New("QueenSpider", arena);
 		var spider = Add<QueenSpider_Script>(spiderObject);
-		spider.StartingPos = new Vector3(0, 3, 0);
-		spider.Web1Attack = new Vector3(0, 2, 0); spider.Web1Idle = new Vector3(0, 0, 0);
-		spider.Web2Attack = new Vector3(2, 2, 0); spider.Web2Idle = new Vector3(2, 0, 0);
-		spider.Web3Attack = new Vector3(4, 2, 0); spider.Web3Idle = new Vector3(4, 0, 0);
-		spider.DeathLocation = new Vector3(2, 4, 0);
+		spider.StartingPos = new Vector3(3, 3, 0);
+		spider.Web1Attack = new Vector3(-1, 2, 0); spider.Web1Idle = new Vector3(-1, 0, 0);
+		spider.Web2Attack = new Vector3(3, 2, 0); spider.Web2Idle = new Vector3(3, 0, 0);
+		spider.Web3Attack = new Vector3(7, 2, 0); spider.Web3Idle = new Vector3(7, 0, 0);
+		spider.DeathLocation = new Vector3(3, 4, 0);
 		spider.bufferTime = 0.5f;
 		spider.mySpeed = 10;
 		spider.ShootSpeed = 0.5f;
@@ -263,9 +281,9 @@ public static partial class MainScene
 		spider.myBody = Sprite("Body", spiderObject);
 		spider.myHead = Sprite("Head", spiderObject);
 		spider.TheBullet = EnemyBullet<Exploding_EnemyBullet>(spiderObject);
-		spider.Web1 = Web(arena, spider, "Web1", 0, -1);
-		spider.Web2 = Web(arena, spider, "Web2", 2, -1);
-		spider.Web3 = Web(arena, spider, "Web3", 4, -1);
+		spider.Web1 = Web(arena, spider, "Web1", -1, -1);
+		spider.Web2 = Web(arena, spider, "Web2", 3, -1);
+		spider.Web3 = Web(arena, spider, "Web3", 7, -1);
 
 		var trigger = Add<WebTrigger_Script>(Box(New("WebTrigger", room, -4, -2), 1, 3, true));
 		trigger.queenSpider = spider;
@@ -291,10 +309,17 @@ public static partial class MainScene
 		var collection = Add<JellyBossCollection>(New("JellyBossCollection", room));
 		collection.myLight = Light(room);
 		collection.jellyBosses = new List<JellyBoss>();
-		var platform = Add<MovingPlatform>(Box(New("MovingPlatform", room, 0, 2), 2, 0.5f, false));
+		var platform = Add<MovingPlatform>(Box(New("MovingPlatform", room, 0, 1), 2, 0.5f, false));
 		platform.parentRoom = room;
-		platform.locations = new[] { new Vector3(-2, 3, 0), new Vector3(2, 3, 0) };
+		platform.locations = new[] { new Vector3(-1, 1, 0), new Vector3(1, 1, 0) };
 		collection.movingPlatform = platform;
+		// The blobs sit in a row on a ledge at the top of a jump, walled off from the gap between each
+		// pair, so their bullets break on the ledge and the walls; the player's shots pass through and
+		// reach the two left ones from the left gap, the two right ones from the right gap.
+		foreach(var ledge in new[] { new Vector2(-7, -4.75f), new Vector2(-3.25f, 3.25f), new Vector2(4.75f, 8) })
+			Brick(room, "Ledge", (ledge.x + ledge.y) / 2, 2.6f, ledge.y - ledge.x, 0.3f);
+		foreach(var x in new[] { -4.85f, -3.15f, 3.15f, 4.85f })
+			Brick(room, "GapWall", x, 3.625f, 0.2f, 1.75f);
 
 		var triggerObject = New("JellyBossTrigger", room, 0, -1);
 		Add<SphereCollider>(triggerObject).isTrigger = true;
@@ -310,8 +335,8 @@ public static partial class MainScene
 		string[] colors = { "Red", "Blue", "Green", "White" };
 		for(int i = 0; i < 4; i++)
 		{
-			float x = i % 2 == 0 ? -4 : 4, y = i < 2 ? 3 : 0;
-			var jelly = Add<JellyBounce>(Box(New(colors[i] + "Jelly", room, x / 2, y), 0.8f, 0.8f, true));
+			float x = new[] { -2, 2, -6, 6 }[i], y = 3.3f;
+			var jelly = Add<JellyBounce>(Box(New(colors[i] + "Jelly", room, i % 2 == 0 ? -2 : 2, i < 2 ? 1.5f : 0), 0.8f, 0.8f, true));
 			Body(jelly.gameObject, true);
 			jelly.deathParticles = OneShot("DeathParticles", jelly.gameObject);
 			jelly.mySprite = Sprite("Sprite", jelly.gameObject);

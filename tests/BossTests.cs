@@ -21,20 +21,15 @@ public class BossTests : GameTest
 	public void ThePlantBossDiesToItsMinionsInOrderAndItsAchievement()
 	{
 		Play("ROOM_A14_PLANTBOSS", "LeftDoor");
-		Player.transform.position = Room.Find("PlantBossTrigger").position;
-		Frames(2);
+		Save.AddSpell("WAND2");
+		Save.AddSpell("JUMP1");
+		WalkTo(Room.Find("PlantBossTrigger").position.x + 1);
 		Assert.True(Player.myHearts.gameObject.activeSelf);
 		var pod = Room.Find("BigPod").GetComponent<BigPod_Script>();
-		foreach(var plant in new[] { pod.GreenPlant, pod.RedPlant, pod.WhitePlant })
-		{
-			Kill(plant.gameObject, plant.myHearts);
-			Frames(20);
-			Fire(4, pod.gameObject);
-			Frames(5);
-		}
-		Assert.True(pod.myHearts.IsDead());
+		BeatThePlants(pod);
 		Assert.True(Data.SaveFile().plantBossDead);
 		Assert.True(Data.SaveFileAlpha().HasAchievement(AchID.Achievement_PlantBoss));
+		Assert.Equal(3, Player.myHearts.GetHealth());
 		AssertReturnedPastTheBossDoor("ROOM_A14_PLANTBOSS", "ROOM_A13");
 		Assert.Contains("plantBossDead:True", SaveText("SaveFile0.txt"));
 	}
@@ -43,23 +38,21 @@ public class BossTests : GameTest
 	public void TheSlimeBossDiesOnceItsSlimesAreGoneAndThePlayerLandsOnIt()
 	{
 		Play("ROOM_A23_SLIMEBOSSFIGHT", "LeftDoor");
-		Player.transform.position = Room.Find("SlimeBossTrigger").position;
-		Frames(2);
+		Save.AddSpell("WAND3");
+		Save.AddSpell("JUMP1");
+		WalkTo(Room.Find("SlimeBossTrigger").position.x + 1);
 		var boss = Room.Find("SlimeBoss").GetComponent<SlimeBoss>();
 		RunUntil(() => !boss.startSucking, 200);
-		Player.transform.position = Room.Find("LeftDoor").position + new Vector3(1.5f, 0, 0);
-		for(int volley = 0; volley < 20 && !boss.myHearts.IsDead(); volley++)
-		{
-			Fire(4, boss.gameObject);
-			Frames(60);
-			foreach(var slime in Engine.Active<Slime_Patrol_Script>().ToList())
-				if(!slime.IsSpinning()) Fire(4, slime.gameObject);
-			Frames(5);
-		}
+		// Shots along the floor hit the boss, which then spits its slimes, and the slimes that land.
+		WalkTo(Room.position.x - 6);
+		for(int i = 0; i < 300 && !boss.myHearts.IsDead(); i++) ShootAt(boss.transform);
 		Assert.True(boss.myHearts.IsDead());
-		Frames(2);
-		Player.transform.position = boss.transform.position + new Vector3(0, 2, 0);
-		RunUntil(() => Save.slimeBossDead, 100);
+		// The beaten boss runs between its run points; the player jumps as it comes and lands on it.
+		WalkTo(Room.Find("LeftRunPos").position.x + 0.5f);
+		// Running left, the boss faces left: a positive x scale.
+		RunUntil(() => boss.transform.localScale.x > 0 && boss.transform.position.x - Player.transform.position.x < 2.1f, 900);
+		Hold("z", 1);
+		RunUntil(() => Save.slimeBossDead, 200);
 		Assert.True(Data.SaveFileAlpha().HasAchievement(AchID.Achievement_SlimeBoss));
 		AssertReturnedPastTheBossDoor("ROOM_A23_SLIMEBOSSFIGHT", "ROOM_A22");
 	}
@@ -68,14 +61,12 @@ public class BossTests : GameTest
 	public void TheSpiderQueenDiesWhenHerThreeWebsBreak()
 	{
 		Play("ROOM_A26_BOSSROOM_SPIDER", "LeftDoor");
-		Player.transform.position = Room.Find("WebTrigger").position;
-		Frames(2);
+		Save.AddSpell("WAND3");
+		Save.AddSpell("JUMP1");
+		WalkTo(Room.Find("WebTrigger").position.x + 1);
 		var spider = Room.Find("Arena/QueenSpider").GetComponent<QueenSpider_Script>();
 		foreach(var web in new[] { spider.Web1, spider.Web2, spider.Web3 })
-		{
-			RunUntil(() => web.gameObject.activeSelf, 600);
-			Kill(web.gameObject, web.myHearts);
-		}
+			Kill(web.transform, web.myHearts, web.transform.position.x - 2);
 		RunUntil(() => Save.spiderBossDead, 300);
 		Assert.True(Data.SaveFileAlpha().HasAchievement(AchID.Achievement_SpiderBoss));
 		AssertReturnedPastTheBossDoor("ROOM_A26_BOSSROOM_SPIDER", "ROOM_A25");
@@ -85,8 +76,9 @@ public class BossTests : GameTest
 	public void TheJellyBossGathersItsJelliesAndDiesWhenAllFourBlobsDo()
 	{
 		Play("ROOM_A35_JELLYBOSS", "LeftDoor");
-		Player.transform.position = Room.Find("JellyBossTrigger").position;
-		Frames(2);
+		Save.AddSpell("WAND3");
+		Save.AddSpell("JUMP1");
+		WalkTo(Room.Find("JellyBossTrigger").position.x);
 		var collection = Room.Find("JellyBossCollection").GetComponent<JellyBossCollection>();
 		var blobs = collection.jellyBosses.ToList();
 		RunUntil(() => blobs.All(b => b.gameObject.activeSelf), 600);

@@ -69,13 +69,7 @@ public class EndgameTests : GameTest
 
 		var pod = Room.Find("BigPod").GetComponent<BigPod_Script>();
 		Player.PlayerDied();
-		foreach(var plant in new[] { pod.GreenPlant, pod.RedPlant, pod.WhitePlant })
-		{
-			Kill(plant.gameObject, plant.myHearts);
-			Frames(20);
-			Fire(4, pod.gameObject);
-			Frames(5);
-		}
+		BeatThePlants(pod);
 		RunUntil(() => Player.currentRoom.name == "ROOM_A23_SLIMEBOSSFIGHT(Clone)", 600);
 		Frames(2);
 		Assert.Equal(2, Player.myHearts.GetHealth());

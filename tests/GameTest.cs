@@ -78,19 +78,69 @@ public abstract class GameTest : IDisposable
 		Frames(1);
 	}
 
-	// Hits the target with fireballs until its hearts are gone.
-	protected static void Kill(GameObject target, Life_Point_Collection hearts)
+	protected static void WalkTo(float x)
 	{
-		for(int i = 0; i < 50 && !hearts.IsDead(); i++) { Fire(4, target); Frames(2); }
+		string key = x > Player.transform.position.x ? "right" : "left";
+		Engine.PressKey(key);
+		RunUntil(() => Mathf.Abs(Player.transform.position.x - x) < 0.1f, 300);
+		Engine.ReleaseKey(key);
+		Frames(1);
+	}
+
+	// Fires with the x key at the target from where the player stands, jumping first to the target's
+	// height when it is higher, and waits for the landing.
+	protected static void ShootAt(Transform target)
+	{
+		bool right = target.position.x > Player.transform.position.x;
+		// A positive x scale faces left.
+		if(right != Player.transform.localScale.x < 0) Hold(right ? "right" : "left", 1);
+		if(target.position.y > Player.transform.position.y + 0.25f)
+		{
+			Hold("z", 1);
+			RunUntil(() => Player.transform.position.y >= target.position.y - 0.3f || Player.GetComponent<Rigidbody>().velocity.y <= 0, 90);
+		}
+		Hold("x", 1);
+		RunUntil(() => Player.grounded, 120);
+		Frames(10);
+	}
+
+	// Shoots at the target from the spot, whenever it shows, until its hearts are gone.
+	protected static void Kill(Transform target, Life_Point_Collection hearts, float spot)
+	{
+		for(int i = 0; i < 20 && !hearts.IsDead(); i++)
+		{
+			WalkTo(spot);
+			RunUntil(() => target.gameObject.activeInHierarchy, 600);
+			ShootAt(target);
+		}
 		Assert.True(hearts.IsDead(), target.name + " is still alive");
 	}
 
-	// Round after round, one fireball a blob, so they stay within a heart of each other.
+	// The plants and the pod fall to the player's shots in the order Green, Red, White, the pod after each.
+	protected static void BeatThePlants(BigPod_Script pod)
+	{
+		foreach(var plant in new[] { pod.GreenPlant, pod.RedPlant, pod.WhitePlant })
+		{
+			Kill(plant.transform, plant.myHearts, plant.transform.position.x - 2);
+			int health = pod.myHearts.GetHealth();
+			for(int i = 0; i < 10 && pod.myHearts.GetHealth() == health; i++) { WalkTo(pod.transform.position.x + 2); ShootAt(pod.transform); }
+			Assert.Equal(health - 1, pod.myHearts.GetHealth());
+		}
+	}
+
+	// Round after round, one shot a blob from the gap beside it, so they stay within a heart of each
+	// other.
 	protected static void KillBlobs(System.Collections.Generic.List<JellyBoss> blobs)
 	{
+		float middle = Player.currentRoom.transform.position.x;
 		for(int round = 0; round < 5; round++)
-			foreach(var blob in blobs) if(!blob.myHearts.IsDead()) { Fire(4, blob.gameObject); Frames(2); }
-		Assert.All(blobs, b => Assert.True(b.myHearts.IsDead()));
+			foreach(var blob in blobs)
+				for(int i = 0, health = blob.myHearts.GetHealth(); i < 5 && health > 0 && blob.myHearts.GetHealth() == health; i++)
+				{
+					WalkTo(middle + (blob.transform.position.x < middle ? -4 : 4));
+					ShootAt(blob.transform);
+				}
+		Assert.All(blobs, b => Assert.True(b.myHearts.IsDead(), b.name + " is still alive"));
 	}
 
 	protected static void DismissPopups()

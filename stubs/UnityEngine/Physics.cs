@@ -1,6 +1,7 @@
 // Stand-in for the engine's (Unity's) physics: a plain box physics, not an engine. Colliders are
-// axis-aligned boxes; rigidbodies fall, slide out of solid boxes, and trigger and collision enter,
-// stay and exit messages go out when boxes start, keep and stop touching.
+// axis-aligned boxes; rigidbodies fall, slide out of solid boxes and slow by friction on what they rest
+// on, and trigger and collision enter, stay and exit messages go out when boxes start, keep and stop
+// touching.
 using System;
 using System.Collections.Generic;
 
@@ -222,6 +223,13 @@ namespace UnityEngine
 						float s = a.center.y < b.center.y ? -1 : 1;
 						body.transform.position += new Vector3(0, s * py, 0);
 						if(v.y * s < 0) v.y = 0;
+						// Resting on a box, the body slides to a stop: the two materials' dynamic
+						// friction, averaged as the engine combines them, slows it along x.
+						if(s > 0)
+						{
+							float slow = (c.material.dynamicFriction + other.material.dynamicFriction) / 2 * -gravity.y * dt;
+							v.x = Math.Abs(v.x) <= slow ? 0 : v.x - Math.Sign(v.x) * slow;
+						}
 					}
 					body.velocity = v;
 				}
