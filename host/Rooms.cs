@@ -120,6 +120,12 @@ public static partial class MainScene
 		return barrier;
 	}
 
+	// A ledge at the top of a jump, in pieces from each start to its end, with gaps between to shoot from.
+	static void Ledge(GameObject room, params float[] ends)
+	{
+		for(int i = 0; i < ends.Length; i += 2) Brick(room, "Ledge", (ends[i] + ends[i + 1]) / 2, 2.6f, ends[i + 1] - ends[i], 0.3f);
+	}
+
 	static BossBarrier BossBarrierAt(GameObject room, string name, float x)
 	{
 		var barrier = Add<BossBarrier>(New(name, room, x, -1));
@@ -156,8 +162,7 @@ public static partial class MainScene
 		// The pod and its plants sit in a row on a ledge at the top of a jump, so their bullets break on
 		// the ledge: the pod at the left end, then White, Red and Green. The player shoots each plant from
 		// a gap in the ledge two units left of it, and the pod from the gap two units right of it.
-		foreach(var ledge in new[] { new Vector2(-7, -4.25f), new Vector2(-2.75f, -0.25f), new Vector2(1.25f, 3.75f), new Vector2(5.25f, 8) })
-			Brick(room, "Ledge", (ledge.x + ledge.y) / 2, 2.6f, ledge.y - ledge.x, 0.3f);
+		Ledge(room, -7, -4.25f, -2.75f, -0.25f, 1.25f, 3.75f, 5.25f, 8);
 		var podObject = New("BigPod", room, -5.5f, 3.3f);
 		Add<SphereCollider>(podObject).isTrigger = true;
 		var pod = Add<BigPod_Script>(podObject);
@@ -264,8 +269,7 @@ public static partial class MainScene
 		var barrier = BossBarrierAt(room, "BossBarrier", -7);
 		// The webs hang on a ledge at the top of a jump, the queen above them, so her bullets break on the
 		// ledge; the player shoots each web from a gap two units left of it.
-		foreach(var ledge in new[] { new Vector2(-7, -3.75f), new Vector2(-2.25f, 0.25f), new Vector2(1.75f, 4.25f), new Vector2(5.75f, 8) })
-			Brick(room, "Ledge", (ledge.x + ledge.y) / 2, 2.6f, ledge.y - ledge.x, 0.3f);
+		Ledge(room, -7, -3.75f, -2.25f, 0.25f, 1.75f, 4.25f, 5.75f, 8);
 		var arena = New("Arena", room, 0, 4.3f);
 		var spiderObject = New("QueenSpider", arena);
 		var spider = Add<QueenSpider_Script>(spiderObject);
@@ -316,8 +320,7 @@ public static partial class MainScene
 		// The blobs sit in a row on a ledge at the top of a jump, walled off from the gap between each
 		// pair, so their bullets break on the ledge and the walls; the player's shots pass through and
 		// reach the two left ones from the left gap, the two right ones from the right gap.
-		foreach(var ledge in new[] { new Vector2(-7, -4.75f), new Vector2(-3.25f, 3.25f), new Vector2(4.75f, 8) })
-			Brick(room, "Ledge", (ledge.x + ledge.y) / 2, 2.6f, ledge.y - ledge.x, 0.3f);
+		Ledge(room, -7, -4.75f, -3.25f, 3.25f, 4.75f, 8);
 		foreach(var x in new[] { -4.85f, -3.15f, 3.15f, 4.85f })
 			Brick(room, "GapWall", x, 3.625f, 0.2f, 1.75f);
 
