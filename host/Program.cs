@@ -32,7 +32,7 @@ public static class Program
 		Frames(30);
 		Console.WriteLine(Screen());
 		string line;
-		while((line = Console.ReadLine()) != null)
+		while((line = Console.ReadLine()) != null && line.Trim() != "quit")
 		{
 			var words = line.Trim().Split(' ', 2);
 			string arg = words.Length > 1 ? words[1] : string.Empty;
@@ -48,12 +48,11 @@ public static class Program
 				case "release": Engine.ReleaseKey(arg); Frames(1); break;
 				case "frames": Frames(int.Parse(arg)); break;
 				case "show": Console.WriteLine(Screen()); break;
-				case "quit": PlayerPrefs.Save(); return 0;
 				case "": break;
 				default: Console.WriteLine("commands: click NAME | press KEY | release KEY | frames N | show | quit"); break;
 			}
 		}
-		// The engine writes PlayerPrefs when the application quits.
+		// Quit or the end of the input: the engine writes PlayerPrefs when the application quits.
 		PlayerPrefs.Save();
 		return 0;
 	}

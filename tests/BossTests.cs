@@ -17,13 +17,19 @@ public class BossTests : GameTest
 		Assert.Equal(bossRoom + "_FINISHED(Clone)", Player.currentRoom.name);
 	}
 
+	// Enters the boss room with the spells the way there gives and walks into the fight's trigger.
+	static void WalkIntoTheFight(string room, string wand, string trigger, float past)
+	{
+		Play(room, "LeftDoor");
+		Save.AddSpell(wand);
+		Save.AddSpell("JUMP1");
+		WalkTo(Room.Find(trigger).position.x + past);
+	}
+
 	[Fact]
 	public void ThePlantBossDiesToItsMinionsInOrderAndItsAchievement()
 	{
-		Play("ROOM_A14_PLANTBOSS", "LeftDoor");
-		Save.AddSpell("WAND2");
-		Save.AddSpell("JUMP1");
-		WalkTo(Room.Find("PlantBossTrigger").position.x + 1);
+		WalkIntoTheFight("ROOM_A14_PLANTBOSS", "WAND2", "PlantBossTrigger", 1);
 		Assert.True(Player.myHearts.gameObject.activeSelf);
 		var pod = Room.Find("BigPod").GetComponent<BigPod_Script>();
 		BeatThePlants(pod);
@@ -37,10 +43,7 @@ public class BossTests : GameTest
 	[Fact]
 	public void TheSlimeBossDiesOnceItsSlimesAreGoneAndThePlayerLandsOnIt()
 	{
-		Play("ROOM_A23_SLIMEBOSSFIGHT", "LeftDoor");
-		Save.AddSpell("WAND3");
-		Save.AddSpell("JUMP1");
-		WalkTo(Room.Find("SlimeBossTrigger").position.x + 1);
+		WalkIntoTheFight("ROOM_A23_SLIMEBOSSFIGHT", "WAND3", "SlimeBossTrigger", 1);
 		var boss = Room.Find("SlimeBoss").GetComponent<SlimeBoss>();
 		RunUntil(() => !boss.startSucking, 200);
 		// Shots along the floor hit the boss, which then spits its slimes, and the slimes that land.
@@ -60,10 +63,7 @@ public class BossTests : GameTest
 	[Fact]
 	public void TheSpiderQueenDiesWhenHerThreeWebsBreak()
 	{
-		Play("ROOM_A26_BOSSROOM_SPIDER", "LeftDoor");
-		Save.AddSpell("WAND3");
-		Save.AddSpell("JUMP1");
-		WalkTo(Room.Find("WebTrigger").position.x + 1);
+		WalkIntoTheFight("ROOM_A26_BOSSROOM_SPIDER", "WAND3", "WebTrigger", 1);
 		var spider = Room.Find("Arena/QueenSpider").GetComponent<QueenSpider_Script>();
 		foreach(var web in new[] { spider.Web1, spider.Web2, spider.Web3 })
 			Kill(web.transform, web.myHearts, web.transform.position.x - 2);
@@ -75,10 +75,7 @@ public class BossTests : GameTest
 	[Fact]
 	public void TheJellyBossGathersItsJelliesAndDiesWhenAllFourBlobsDo()
 	{
-		Play("ROOM_A35_JELLYBOSS", "LeftDoor");
-		Save.AddSpell("WAND3");
-		Save.AddSpell("JUMP1");
-		WalkTo(Room.Find("JellyBossTrigger").position.x);
+		WalkIntoTheFight("ROOM_A35_JELLYBOSS", "WAND3", "JellyBossTrigger", 0);
 		var collection = Room.Find("JellyBossCollection").GetComponent<JellyBossCollection>();
 		var blobs = collection.jellyBosses.ToList();
 		RunUntil(() => blobs.All(b => b.gameObject.activeSelf), 600);
