@@ -193,17 +193,25 @@ public static partial class MainScene
 			button.mySaveGame = slot;
 			return button;
 		};
+		// The play menu's buttons stand on the root over it, under each slot's summary, since the play
+		// menu's scale would stretch its children.
 		for(int i = 0; i < 3; i++)
 		{
-			play("NEWGAME" + (i + 1), root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.NEWGAME, i);
-			play("LOADGAME" + (i + 1), root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.LOADGAME, i);
+			play("NEWGAME" + (i + 1), root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.NEWGAME, i).transform.localPosition = new Vector3(-5 + 5 * i, -18, 0);
+			play("LOADGAME" + (i + 1), root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.LOADGAME, i).transform.localPosition = new Vector3(-5 + 5 * i, -19, 0);
 		}
-		play("BACK", root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.BACK, 0);
+		// Each panel that BACK leaves has its own at its lower left.
+		foreach(var panel in new[] { menu.playMenu, menu.optionsMenu, menu.achievementsMenu, menu.creditMenu, menu.challengeMode })
+		{
+			var back = play("BACK", root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.BACK, 0);
+			back.name = panel.name + "_BACK";
+			back.transform.localPosition = panel.transform.localPosition + new Vector3(-6, -5, 0);
+		}
 		play("NEWGAME_CONFIRM_YES", menu.playMenuConfirm, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.NEWGAME_CONFIRM_YES, 0);
 		play("NEWGAME_CONFIRM_NO", menu.playMenuConfirm, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.NEWGAME_CONFIRM_NO, 0);
-		play("CHALLENGEMODE", root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.CHALLENGEMODE, 0);
+		play("CHALLENGEMODE", root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.CHALLENGEMODE, 0).transform.localPosition = new Vector3(6, -20, 0);
 		play("PLAYCHALLENGEMODE", menu.challengeMode, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.PLAYCHALLENGEMODE, 0);
-		play("CREDITS", root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.CREDITS, 0);
+		play("CREDITS", root, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.CREDITS, 0).transform.localPosition = new Vector3(0, -20, 0);
 		play("STOLENGAME_BACK", menu.stolenGame, PlayMenu_Buttons.PLAYMENU_BUTTONTYPE.STOLENGAME_BACK, 0);
 
 		var holder = New("AchievementHolder", menu.achievementsMenu);

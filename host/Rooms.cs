@@ -431,7 +431,9 @@ public static partial class MainScene
 		trigger.TimeText = Text("EndTimeText", room, 0, 2);
 		trigger.DeathsText = Text("EndDeathsText", room, 0, 1);
 		trigger.PercentText = Text("EndPercentText", room, 0, 0);
-		var button = Add<FinishedGame_MenuButton>(New("MenuButton", room, 0, -1));
+		// The ending zooms the camera in on the player, fallen back to the floor under PlayerUpPos; the
+		// menu button stands in that view.
+		var button = Add<FinishedGame_MenuButton>(New("MenuButton", room, 1, -2.5f));
 		button.finalRoom = trigger;
 		trigger.menuButton = button.gameObject;
 		trigger.deadWizard = New("DeadWizard", room);

@@ -13,11 +13,12 @@ public class GameFlowTests : GameTest
 		Frames(5);
 		Assert.False(TheMenu.IsMoving());
 		Assert.True(Player == null);
+		ClickAndSettle("PlayMenu_BACK");
 
 		Play("ROOM_A3", "LeftDoor");
 		Click("PauseButton");
 		Click("Pause_Quit");
-		Frames(5);
+		RunUntil(() => !TheMenu.IsMoving());
 		Assert.True(Player == null);
 		ClickAndSettle("MainMenu_PLAY");
 		ClickAndSettle("PlayMenu_NEWGAME1");
@@ -36,6 +37,7 @@ public class GameFlowTests : GameTest
 	{
 		Play("ROOM_A3", "LeftDoor");
 		Data.CloseGame();
+		RunUntil(() => !TheMenu.IsMoving());
 		ClickAndSettle("MainMenu_PLAY");
 		ClickAndSettle("PlayMenu_NEWGAME1");
 		Click("PlayMenu_NEWGAME_CONFIRM_YES");

@@ -30,7 +30,14 @@ public abstract class GameTest : IDisposable
 		Assert.True(go != null, "nothing active is named " + name);
 		return go;
 	}
-	protected static void Click(string name) { Engine.Click(Find(name)); Frames(1); }
+	// Clicks a button that the start's screen lists, as a player can.
+	protected static void Click(string name)
+	{
+		string buttons = Program.Screen().Split("\nButtons:")[1].Split('\n')[0] + ",";
+		Assert.True(buttons.Contains(" " + name + ","), name + " is not among the buttons in view:" + buttons);
+		Engine.Click(Find(name));
+		Frames(1);
+	}
 	// Clicks a menu button and waits for the camera to reach the menu it scrolls to.
 	protected static void ClickAndSettle(string name)
 	{

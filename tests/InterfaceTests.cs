@@ -59,7 +59,7 @@ public class InterfaceTests : GameTest
 		Console.SetIn(new StringReader("click MainMenu_OPTIONS\nframes 60\nclick SoundButton\nshow\nquit\n"));
 		Program.Main(new string[0]);
 		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-		Assert.Contains("Buttons: Erase_QUESTION, SoundButton, Keyboard_QWERTY, Keyboard_QWERTZ", output.ToString());
+		Assert.Contains("Buttons: Erase_QUESTION, SoundButton, Keyboard_QWERTY, Keyboard_QWERTZ, OptionsMenu_BACK", output.ToString());
 		Assert.Contains("SoundCross: Sound off", output.ToString());
 		Assert.Contains("Kongregate: set up", output.ToString());
 		Launch();
@@ -105,7 +105,7 @@ public class InterfaceTests : GameTest
 		Play();
 		Data.SaveFileAlpha().UnlockChallengeMode();
 		Data.CloseGame();
-		Frames(2);
+		RunUntil(() => !TheMenu.IsMoving());
 		Assert.Contains("Progress:", TheMenu.loadGameText1.text);
 		ClickAndSettle("MainMenu_OPTIONS");
 		ClickAndSettle("Erase_QUESTION");

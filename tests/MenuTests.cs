@@ -36,12 +36,13 @@ public class MenuTests : GameTest
 		Assert.True(TheMenu.IsMoving());
 		ClickAndSettle("MainMenu_PLAY");
 		Assert.Equal(TheMenu.optionsMenu.transform.position, Camera.main.transform.position);
-		ClickAndSettle("PlayMenu_BACK");
+		ClickAndSettle("OptionsMenu_BACK");
 		ClickAndSettle("MainMenu_ACHIEVEMENTS");
 		Assert.Equal(TheMenu.achievementsMenu.transform.position, Camera.main.transform.position);
-		ClickAndSettle("PlayMenu_BACK");
+		ClickAndSettle("AchievementsMenu_BACK");
 		ClickAndSettle("MainMenu_CREDITS");
 		Assert.Equal(TheMenu.creditMenu.transform.position, Camera.main.transform.position);
+		ClickAndSettle("Credits_BACK");
 		Click("MainMenu_NEWS");
 		Click("MainMenu_CLOSENEWS");
 		Assert.Null(GameObject.Find("News"));

@@ -101,7 +101,7 @@ public class PlayerTests : GameTest
 	{
 		ClickAndSettle("MainMenu_OPTIONS");
 		Click("Keyboard_QWERTZ");
-		Frames(1);
+		ClickAndSettle("OptionsMenu_BACK");
 		Play();
 		Frames(30);
 		Hold("z", 1);
