@@ -57,8 +57,19 @@ public static class Program
 		return 0;
 	}
 
-	// Where the camera is, the player's room and position, the active texts, the buttons a click reaches
-	// in a camera's view, and the player's hearts while they show.
+	// What the player sees and meets in a room, by the scripts on it (a boss barrier only while its wall
+	// stands); bounds, patrol markers, story triggers and challenge starts are never shown.
+	static readonly Type[] Met =
+	{
+		typeof(Shoot_Enemy_Script), typeof(BigPod_Script), typeof(Podite_Script), typeof(SlimeBoss), typeof(Slime_Patrol_Script),
+		typeof(SlimeBossTrigger), typeof(QueenSpider_Script), typeof(WebTarget_Script), typeof(JellyBossTrigger), typeof(JellyBounce), typeof(JellyBoss),
+		typeof(NonExploding_EnemyBullet), typeof(Exploding_EnemyBullet), typeof(GreenPlant_EnemyBullet), typeof(Boss_Bullets), typeof(Fireball_Script),
+		typeof(Spike_Script), typeof(Water_Script), typeof(MovingPlatform), typeof(Jump_Through_Block), typeof(Pickup_Script), typeof(RuneCollect),
+		typeof(keyCollect), typeof(Barrier), typeof(BossBarrier), typeof(FinalRoomTrigger), typeof(Room_To_Room), typeof(Boss_Room_To_Room),
+	};
+
+	// Where the camera is, the player's room and position, the active texts, what the player meets in
+	// view in the room, the buttons a click reaches in a camera's view, and the player's hearts while they show.
 	public static string Screen()
 	{
 		var data = GameObject.Find("GAME_DATA").GetComponent<Game_Data>();
@@ -76,8 +87,11 @@ public static class Program
 		var texts = Engine.Active<TextMesh>().Where(t => t.text.Trim() != string.Empty).Select(t => t.name + ": " + t.text.Replace("\n", " / "));
 		var cameras = Engine.Active<Camera>().ToList();
 		var buttons = Engine.Active<MonoBehaviour>().Where(b => TakesClicks(b.GetType()) && cameras.Any(c => InView(c, b.transform.position))).Select(b => b.name);
+		string room = data.thePlayer == null ? string.Empty : "\nIn view: " + string.Join(", ", Engine.Active<Transform>()
+			.Where(t => Met.Any(m => t.GetComponent(m) != null) && InView(Camera.main, t.position) && (t.GetComponent<BossBarrier>() == null || t.GetComponent<BossBarrier>().myBarrier.gameObject.activeSelf))
+			.Select(t => t.name + " at " + t.position));
 		string hearts = data.thePlayer != null && data.thePlayer.myHearts.gameObject.activeInHierarchy ? "\nHearts: " + data.thePlayer.myHearts.GetHealth() : string.Empty;
-		return "== " + place + ", camera at " + camera + "\n" + string.Join("\n", texts) + "\nButtons: " + string.Join(", ", buttons) + hearts;
+		return "== " + place + ", camera at " + camera + "\n" + string.Join("\n", texts) + room + "\nButtons: " + string.Join(", ", buttons) + hearts;
 	}
 
 	static bool TakesClicks(Type script)

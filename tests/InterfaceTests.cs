@@ -66,6 +66,25 @@ public class InterfaceTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
 	}
 
+	static string InView() { return Program.Screen().Split("\nIn view: ")[1].Split('\n')[0]; }
+
+	[Fact]
+	public void TheScreenNamesWhatThePlayerMeetsInViewAndNotTheHiddenParts()
+	{
+		Play("ROOM_A5", "LeftDoor");
+		Frames(60);
+		Assert.StartsWith("Spikes at (100.00, -2.40, 0.00), RedPlant at (106.00,", InView());
+		Assert.Contains("EnemyBullet(Clone) at", InView());
+		Data.NewPlayer("ROOM_A14_PLANTBOSS", "LeftDoor");
+		Frames(2);
+		Assert.DoesNotContain("BossBarrier", InView());
+		Assert.Contains("BigPod at (94.50, 3.30, 0.00)", InView());
+		WalkTo(Player.currentRoom.transform.Find("PlantBossTrigger").position.x + 1);
+		Assert.StartsWith("BossBarrierLeft at (93.00, -1.00, 0.00), BossBarrierRight at", InView());
+		Assert.DoesNotContain("Trigger", InView());
+		Assert.DoesNotContain("Challenge", InView());
+	}
+
 	[Fact]
 	public void QuittingSavesTheSlotAndReturnsToTheMainMenu()
 	{
