@@ -1,8 +1,9 @@
 // The start: does Unity's part for the game's scripts. It loads mainScene, runs frames and passes on
 // what a player types, one command a line:
-//   click NAME | press KEY | release KEY | frames N | show | quit
+//   click NAME | press KEY or BUTTON | release KEY or BUTTON | frames N | show | quit
 // Saves and PlayerPrefs go to the folder in PLATFORMER_DATA (default: the user's application data).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,6 +16,8 @@ public static class Program
 	public static void Start(string dataPath)
 	{
 		Engine.Reset(dataPath);
+		fingers.Clear();
+		desktop = null;
 		MainScene.Register();
 		Engine.LoadScene("mainScene");
 	}
@@ -44,17 +47,55 @@ public static class Program
 					Engine.Click(target);
 					Frames(1);
 					break;
-				case "press": Engine.PressKey(arg); Frames(1); break;
-				case "release": Engine.ReleaseKey(arg); Frames(1); break;
+				case "press": Press(arg, true); break;
+				case "release": Press(arg, false); break;
 				case "frames": Frames(int.Parse(arg)); break;
 				case "show": Console.WriteLine(Screen()); break;
 				case "": break;
-				default: Console.WriteLine("commands: click NAME | press KEY | release KEY | frames N | show | quit"); break;
+				default: Console.WriteLine("commands: click NAME | press KEY or BUTTON | release KEY or BUTTON | frames N | show | quit"); break;
 			}
 		}
 		// Quit or the end of the input: the engine writes PlayerPrefs when the application quits.
 		PlayerPrefs.Save();
 		return 0;
+	}
+
+	// The fingers held on on-screen buttons, by name, with where they touch. While one is down the start
+	// is a phone, whose touches the game reads and whose keyboard it doesn't; it is the desktop again once
+	// the last finger is lifted.
+	static readonly Dictionary<string, Touch> fingers = new Dictionary<string, Touch>();
+	static RuntimePlatform? desktop;
+
+	// Holds or lets go of a key, or of an active button in a camera's view, by a touch on it; then a frame.
+	public static void Press(string name, bool down)
+	{
+		var button = GameObject.Find(name);
+		var camera = button == null ? null : Engine.Active<Camera>().FirstOrDefault(c => InView(c, button.transform.position));
+		if(down && camera != null && !fingers.ContainsKey(name))
+		{
+			desktop = desktop ?? Application.platform;
+			Engine.SetPlatform(RuntimePlatform.Android);
+			var touch = new Touch { fingerId = Enumerable.Range(0, 10).First(id => fingers.Values.All(f => f.fingerId != id)), position = ScreenPoint(camera, button.transform.position) };
+			fingers[name] = touch;
+			Engine.SetTouches(touch);
+		}
+		else if(!down && fingers.TryGetValue(name, out var held))
+		{
+			fingers.Remove(name);
+			Engine.SetTouches(new Touch { fingerId = held.fingerId, position = held.position, phase = TouchPhase.Ended });
+		}
+		else if(down) Engine.PressKey(name);
+		else Engine.ReleaseKey(name);
+		Frames(1);
+		if(fingers.Count == 0 && desktop != null) { Engine.SetPlatform(desktop.Value); desktop = null; }
+	}
+
+	// Where on the screen a point in the camera's view is.
+	public static Vector2 ScreenPoint(Camera camera, Vector3 position)
+	{
+		var offset = position - camera.transform.position;
+		return new Vector2((offset.x / (2 * camera.orthographicSize * camera.aspect) + 0.5f) * UnityEngine.Screen.width,
+			(offset.y / (2 * camera.orthographicSize) + 0.5f) * UnityEngine.Screen.height);
 	}
 
 	// What the player sees and meets in a room, by the scripts on it (a boss barrier only while its wall

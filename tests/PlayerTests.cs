@@ -3,17 +3,9 @@ using Xunit;
 
 public class PlayerTests : GameTest
 {
-	static Vector2 Screen(GameObject go)
-	{
-		var cam = Data.InterfaceCamera;
-		var offset = go.transform.position - cam.transform.position;
-		return new Vector2((offset.x / (2 * cam.orthographicSize * cam.aspect) + 0.5f) * UnityEngine.Screen.width,
-			(offset.y / (2 * cam.orthographicSize) + 0.5f) * UnityEngine.Screen.height);
-	}
-
 	static void Touch(string button, TouchPhase phase)
 	{
-		Engine.SetTouches(new Touch { fingerId = 1, phase = phase, position = Screen(Find(button)) });
+		Engine.SetTouches(new Touch { fingerId = 1, phase = phase, position = Program.ScreenPoint(Data.InterfaceCamera, Find(button).transform.position) });
 		Frames(1);
 	}
 
@@ -83,17 +75,40 @@ public class PlayerTests : GameTest
 		Engine.SetPlatform(RuntimePlatform.Android);
 		Play("ROOM_A2", "LeftDoor");
 		Frames(30);
-		float x = Player.transform.position.x;
 		Touch("RightArrow", TouchPhase.Began);
-		Frames(10);
-		Assert.True(Player.transform.position.x > x + 0.5f);
-		Assert.True(Data.theInterface.rightArrow.keyLight.activeSelf);
+		Assert.Equal(1, Data.moveDir);
 		Touch("LeftArrow", TouchPhase.Moved);
 		Assert.Equal(-1, Data.moveDir);
 		Touch("LeftArrow", TouchPhase.Ended);
 		Assert.Equal(0, Data.moveDir);
 		Touch("JumpButton", TouchPhase.Began);
 		Assert.True(Player.GetComponent<Rigidbody>().velocity.y > 1);
+	}
+
+	[Fact]
+	public void TheStartHoldsOnScreenButtonsByTouchAndGivesTheKeysBack()
+	{
+		Play("ROOM_A2", "LeftDoor");
+		Frames(30);
+		float x = Player.transform.position.x;
+		Program.Press("RightArrow", true);
+		Frames(30);
+		Assert.True(Player.transform.position.x > x + 2);
+		Assert.True(Data.theInterface.rightArrow.keyLight.activeSelf);
+		Program.Press("RightArrow", false);
+		Assert.False(Data.theInterface.rightArrow.keyLight.activeSelf);
+
+		Save.AddSpell("SHRINK");
+		Program.Press("ShrinkButton", true);
+		Frames(5);
+		Assert.Equal(0.5f, Mathf.Abs(Player.transform.localScale.x));
+		Program.Press("ShrinkButton", false);
+		Frames(5);
+		Assert.Equal(1f, Mathf.Abs(Player.transform.localScale.x));
+
+		x = Player.transform.position.x;
+		Hold("left", 10);
+		Assert.True(Player.transform.position.x < x - 0.5f);
 	}
 
 	[Fact]
