@@ -62,14 +62,16 @@ public static partial class MainScene
 	static void Room5(GameObject room)
 	{
 		Add<Spike_Script>(Box(New("Spikes", room, 0, -2.4f), 1, 0.5f, true));
-		var plant = Add<Shoot_Enemy_Script>(Box(New("RedPlant", room, 6, -2), 1, 1, false));
+		// The plant stands two units tall on the floor and shoots along it, so its bullets are worth
+		// jumping and shots from several frames of a jump fly over them and hit it.
+		var plant = Add<Shoot_Enemy_Script>(Box(New("RedPlant", room, 6, -1.5f), 1, 2, false));
 		plant.mySprite = Sprite("Sprite", plant.gameObject);
 		plant.deathParticles = OneShot("DeathParticles", plant.gameObject);
 		plant.levelBulletRequired = 2;
 		plant.shootDirection = new Vector2(-1, 0);
 		plant.ShootSpeed = 2;
 		plant.animSpeed = 2;
-		var bullet = Add<NonExploding_EnemyBullet>(Box(New("EnemyBullet", plant.gameObject, -1, 0), 0.3f, 0.3f, false));
+		var bullet = Add<NonExploding_EnemyBullet>(Box(New("EnemyBullet", plant.gameObject, -1, -0.5f), 0.3f, 0.3f, false));
 		Body(bullet.gameObject, false);
 		Add<PackedSprite>(bullet.gameObject);
 		bullet.deathParticles = OneShot("BulletParticles", bullet.gameObject);

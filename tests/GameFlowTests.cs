@@ -101,9 +101,9 @@ public class GameFlowTests : GameTest
 		HoldUntil("right", () => At("ROOM_A4", 102.5f));
 		Hold("x", 1);
 		HoldUntil("right", () => At("ROOM_A5", 91));
-		// A shot from the way up of a jump flies over the plant's bullets and hits it.
+		// A shot from the way up of a jump, two to five frames in, flies over the plant's bullets and hits it.
 		Engine.PressKey("z");
-		Frames(2);
+		Frames(4);
 		Hold("x", 1);
 		Engine.ReleaseKey("z");
 		var plant = Player.currentRoom.transform.Find("RedPlant");
