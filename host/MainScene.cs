@@ -391,6 +391,11 @@ public static partial class MainScene
 		else if(name == "ROOM_A5") Room5(room);
 		else if(name == "ROOM_A6") Room6(room);
 		else if(name == "ROOM_A7") Room7(room);
+		else if(name == "ROOM_A8") Room8(room);
+		else if(name == "ROOM_A11") Room11(room);
+		else if(name == "ROOM_A16") SlimeRoom(room);
+		else if(name == "ROOM_A25") SpiderRoom(room);
+		else if(name == "ROOM_A28") JellyRoom(room);
 		else if(name == "ROOM_A14_PLANTBOSS") PlantBoss(room);
 		else if(name == "ROOM_A23_SLIMEBOSSFIGHT") SlimeBossRoom(room);
 		else if(name == "ROOM_A26_BOSSROOM_SPIDER") SpiderBoss(room);

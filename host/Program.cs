@@ -107,6 +107,8 @@ public static class Program
 		typeof(NonExploding_EnemyBullet), typeof(Exploding_EnemyBullet), typeof(GreenPlant_EnemyBullet), typeof(Boss_Bullets), typeof(Fireball_Script),
 		typeof(Spike_Script), typeof(Water_Script), typeof(MovingPlatform), typeof(Jump_Through_Block), typeof(Pickup_Script), typeof(RuneCollect),
 		typeof(keyCollect), typeof(Barrier), typeof(BossBarrier), typeof(FinalRoomTrigger), typeof(Room_To_Room), typeof(Boss_Room_To_Room),
+		typeof(Fall_Spider_Collision), typeof(Jelly_KillOnContact), typeof(GreenJelly_Collision), typeof(JellyRepel), typeof(JellyPlatform),
+		typeof(Pod_Burst), typeof(Room8_WaterBarrier),
 	};
 
 	// Where the camera is, the player's room and position, the active texts, what the player meets in

@@ -223,20 +223,9 @@ public static partial class MainScene
 		boss.slimeShootLocations = new[] { new Vector3(-2, -0.5f, 0), new Vector3(-4, -0.5f, 0), new Vector3(-6, -0.5f, 0) };
 		foreach(var spot in boss.slimeShootLocations)
 			foreach(var clockwise in new[] { true, false })
-			{
-				var info = Add<Slime_Patrol_Info>(Box(New("PatrolInfo_" + spot.x + clockwise, room, 4 + spot.x, -2), 0.5f, 0.5f, true));
-				info.gameObject.tag = "Patrol_Info";
-				info.clockwise = clockwise;
-			}
+				PatrolMarker(room, "PatrolInfo_" + spot.x + clockwise, 4 + spot.x, -2, 0.5f).clockwise = clockwise;
 		// At each end of the floor between the player and the boss a marker turns the slimes back.
-		foreach(var end in new[] { -3.5f, 3.3f })
-		{
-			var info = Add<Slime_Patrol_Info>(Box(New("PatrolTurn" + end, room, end, -2), 0.5f, 0.5f, true));
-			info.gameObject.tag = "Patrol_Info";
-			info.clockwise = end < 0;
-			info.switchClockwise = true;
-			info.intendedScale = new Vector3(end < 0 ? -1 : 1, 0, 0);
-		}
+		TurnMarkers(room, "PatrolTurn", -3.5f, 3.3f, -2, 0);
 		boss.leftRunPos = Box(New("LeftRunPos", room, -5, -1.5f), 0.5f, 2, true);
 		boss.rightRunPos = Box(New("RightRunPos", room, 9, -1.5f), 0.5f, 2, true);
 		boss.myDeathParticles1 = OneShot("DeathParticles1", bossObject);
@@ -263,7 +252,99 @@ public static partial class MainScene
 		script.mySprite = Sprite("sprite", slime);
 		script.deathParticles = OneShot("DeathParticles", slime);
 		script.requiredFireballLevel = level;
+		// A green slime throws the player back; the others kill him.
+		if(level == 1) Add<GreenSlime_Collision>(slime);
+		else Add<Slime_KillOnContact>(slime).deathParticles = script.deathParticles;
 		return slime;
+	}
+
+	static Slime_Patrol_Info PatrolMarker(GameObject room, string name, float x, float y, float width)
+	{
+		var info = Add<Slime_Patrol_Info>(Box(New(name, room, x, y), width, 0.5f, true));
+		info.gameObject.tag = "Patrol_Info";
+		return info;
+	}
+
+	// At each end of a slime's way a marker turns it back: the left one sends it right, the right one left.
+	static void TurnMarkers(GameObject room, string name, float left, float right, float y, float rotation)
+	{
+		foreach(var end in new[] { left, right })
+		{
+			var info = PatrolMarker(room, name + end, end, y, 0.5f);
+			info.clockwise = end == left;
+			info.switchClockwise = true;
+			info.intendedScale = new Vector3(end == left ? -1 : 1, 0, 0);
+			info.intendedRotation = rotation;
+		}
+	}
+
+	// A slime without a boss that patrols between two turn markers, on the floor or upside down under the
+	// ceiling.
+	static GameObject PatrolSlime(GameObject room, string name, int level, float left, float right, float y)
+	{
+		var slime = SlimePrefab(name, level);
+		slime.transform.parent = room.transform;
+		slime.transform.localPosition = new Vector3((left + right) / 2, y, 0);
+		float rotation = y > 0 ? 180 : 0;
+		slime.transform.eulerAngles = new Vector3(0, 0, rotation);
+		TurnMarkers(room, name + "Turn", left, right, y, rotation);
+		return slime;
+	}
+
+	// Between the plant boss and the slime boss: a blue and a white slime hang under the ceiling and drop
+	// onto the player below them, each onto a marker on the floor that ends its fall; a red and a green
+	// slime patrol the floor, shot with the wands found so far. The third wand lies past them.
+	static void SlimeRoom(GameObject room)
+	{
+		Add<Blue_Slime_Fall>(PatrolSlime(room, "BlueSlime", 3, -7.5f, -5.5f, 4.2f));
+		PatrolMarker(room, "BlueSlimeFloor", -6.5f, -2.25f, 3);
+		PatrolSlime(room, "RedSlime", 2, -4, 0, -2.2f);
+		PatrolSlime(room, "GreenSlime", 1, 1, 5, -2.2f);
+		Add<White_Slime_Fall>(PatrolSlime(room, "WhiteSlime", 4, 5.5f, 7.5f, 4.2f));
+		PatrolMarker(room, "WhiteSlimeFloor", 6.5f, -2.25f, 3);
+		Pickup(room, 7.5f, PICKUP.WAND3, "Your wand grows stronger still! Its fireballs kill blue slimes.", "null");
+	}
+
+	// Before the spider boss a spider hangs under the ceiling, drops when the player walks into the span
+	// below it and climbs back: a player who waits for the climb passes under it.
+	static void SpiderRoom(GameObject room)
+	{
+		var drop = Add<Fall_Enemy>(Box(New("SpiderDrop", room, 0, -0.5f), 4, 4, true));
+		drop.fallSpeed = 6;
+		drop.upSpeed = 3;
+		var spider = Box(New("FallSpider", drop.gameObject, 0, 4.5f), 0.8f, 0.8f, true);
+		drop.mySprite = Add<PackedSprite>(spider);
+		var collision = Add<Fall_Spider_Collision>(spider);
+		collision.mySprite = New("Sprite", spider);
+		collision.deathParticles = OneShot("DeathParticles", spider);
+	}
+
+	// Before the jelly boss, each on the floor of the way: a red jelly that kills, to be jumped over; a pod
+	// that launches the player up through a jelly platform; a jelly patch in the floor that launches him
+	// up; a green jelly that throws back a player who lands on it.
+	static void JellyRoom(GameObject room)
+	{
+		var red = Add<Jelly_KillOnContact>(Box(New("RedJelly", room, -6, -2.1f), 0.8f, 0.8f, false));
+		New("sprite", red.gameObject);
+		red.deathParticles = OneShot("DeathParticles", red.gameObject);
+		Add<Pod_Burst>(Box(New("Pod", room, -3, -2.25f), 1, 0.5f, true));
+		Add<JellyPlatform>(Box(New("JellyPlatform", room, -3, 1), 3, 0.3f, false));
+		Add<JellyRepel>(Box(New("JellyRepel", room, 3, -2.75f), 1.5f, 0.5f, false));
+		Add<GreenJelly_Collision>(Box(New("GreenJelly", room, 7.5f, -2.1f), 0.8f, 0.8f, false));
+	}
+
+	// The way into ROOM_A8's side room opens to a player with the water spell.
+	static void Room8(GameObject room)
+	{
+		Add<OnlyIfWater>(room.transform.Find("SideDoor").gameObject);
+		Add<Room8_WaterBarrier>(Box(New("WaterBarrier", room, 0, 3), 2, 2, false));
+	}
+
+	// A new barrier stands in the way of a player who has the water spell and not the double jump.
+	static void Room11(GameObject room)
+	{
+		var barrier = Add<Room11_Barrier>(New("Room11_Barrier", room, 3, 0));
+		barrier.myBarrier = Barrier(barrier.gameObject, "Barrier", 0, 2);
 	}
 
 	static void SpiderBoss(GameObject room)

@@ -61,6 +61,17 @@ public class BossTests : GameTest
 	}
 
 	[Fact]
+	public void TheSlimeBossesSlimesThatKillTakeAHeartInTheFight()
+	{
+		WalkIntoTheFight("ROOM_A23_SLIMEBOSSFIGHT", "WAND3", "SlimeBossTrigger", 1);
+		var boss = Room.Find("SlimeBoss").GetComponent<SlimeBoss>();
+		RunUntil(() => !boss.startSucking, 200);
+		ShootAt(boss.transform);
+		RunUntil(() => Player.myHearts.GetHealth() < 3, 900);
+		Assert.False(Data.PlayerIsDying());
+	}
+
+	[Fact]
 	public void TheSpiderQueenDiesWhenHerThreeWebsBreak()
 	{
 		WalkIntoTheFight("ROOM_A26_BOSSROOM_SPIDER", "WAND3", "WebTrigger", 1);
