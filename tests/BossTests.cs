@@ -4,8 +4,6 @@ using Xunit;
 
 public class BossTests : GameTest
 {
-	static Transform Room { get { return Player.currentRoom.transform; } }
-
 	// The light explosion takes the player back to the door he entered the boss room by.
 	static void AssertReturnedPastTheBossDoor(string bossRoom, string roomBefore)
 	{

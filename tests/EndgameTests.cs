@@ -4,8 +4,6 @@ using Xunit;
 
 public class EndgameTests : GameTest
 {
-	static Transform Room { get { return Player.currentRoom.transform; } }
-
 	static int ActiveChildren(Transform parent)
 	{
 		int count = 0;

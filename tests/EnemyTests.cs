@@ -4,7 +4,6 @@ using Xunit;
 // The slimes, spider, jellies, pods and water barriers of the rooms on the way, met as a player meets them.
 public class EnemyTests : GameTest
 {
-	static Transform Room { get { return Player.currentRoom.transform; } }
 	static float VelocityX { get { return Player.GetComponent<Rigidbody>().velocity.x; } }
 
 	void PlayWithTheWands(string room)

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 	protected static Controls Player { get { return Data.thePlayer; } }
 	protected static Menu TheMenu { get { return Data.gameControl.theMenu; } }
 	protected static SaveIO.SaveFile Save { get { return Data.SaveFile(); } }
+	protected static Transform Room { get { return Player.currentRoom.transform; } }
 
 	protected static void Frames(int count) { Program.Frames(count); }
 	protected static GameObject Find(string name)
