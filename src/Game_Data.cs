@@ -527,15 +527,17 @@ public class Game_Data : MonoBehaviour
 			// Setting alpha to 0 starts the Update fade-in from transparent. sharedMaterial
 			// changes every renderer using that material.
 			pauseMenu.GetComponent<Renderer>().sharedMaterial.color = new Color( 1, 1, 1, 0);
+			// A fade-out still running from the last close gives way to this fade-in.
+			hidePauseMenu = false;
+			showPauseMenu = true;
 		}
-		
-		showPauseMenu = true;
 	}
 	
 	public void ClosePauseMenu()
 	{	
 		popupOnScreen = false;
 		
+		showPauseMenu = false;
 		hidePauseMenu = true;
 		pauseMenu.SetActive(false);
 	}

@@ -18,7 +18,18 @@ public class InterfaceTests : GameTest
 		Click("Pause_Resume");
 		Frames(1);
 		Assert.False(Data.pauseMenu.activeSelf);
+		// Opened again while it still fades out, it stays up and the game paused.
+		Click("PauseButton");
+		Frames(80);
+		Assert.True(Data.pauseMenu.activeSelf);
+		Assert.True(Data.IsGamePaused());
+		// The pause button closes it, partway into its fade-in too, and it fades out from there.
+		Click("PauseButton");
 		RunUntil(() => !Data.IsGamePaused(), 60);
+		Click("PauseButton");
+		Frames(10);
+		Click("PauseButton");
+		RunUntil(() => !Data.IsGamePaused(), 15);
 	}
 
 	[Fact]
