@@ -97,13 +97,16 @@ public class RuneRoomTrigger : MonoBehaviour {
 			if(runeWait > 0){
 				runeWait -= gameData.GetDelta();
 			}else{
-				// The int Range excludes the upper bound, so the last rune in the list is never
-				// picked while others remain.
-				int random = Random.Range(0,activeRunes.Count-1);
-				activeRunes[random].gameObject.GetComponent<Rigidbody>().useGravity = true;
-				droppedRunes++;
-				activeRunes.RemoveAt(random);
-				runeWait = (0.1f)+Random.Range(0.1f,0.25f);
+				// With no runes collected nothing drops, and the stop below comes at once.
+				if(activeRunes.Count > 0){
+					// The int Range excludes the upper bound, so the last rune in the list is never
+					// picked while others remain.
+					int random = Random.Range(0,activeRunes.Count-1);
+					activeRunes[random].gameObject.GetComponent<Rigidbody>().useGravity = true;
+					droppedRunes++;
+					activeRunes.RemoveAt(random);
+					runeWait = (0.1f)+Random.Range(0.1f,0.25f);
+				}
 				
 				// The loop stops after 20 drops or when none are left, then waits 1.5 s before
 				// showing the text.

@@ -42,10 +42,12 @@ public class EndgameTests : GameTest
 		Assert.Null(Room.Find("RuneRoomTrigger"));
 	}
 
-	[Fact]
-	public void WithFewerRunesTheyFallAndTheRoomAsksForMore()
+	[Theory]
+	[InlineData(5)]
+	[InlineData(0)]
+	public void WithFewerRunesTheyFallAndTheRoomAsksForMore(int runes)
 	{
-		EnterRuneRoom(5);
+		EnterRuneRoom(runes);
 		RunUntil(() => Data.textFactory.IsPlaying("RUNEROOM_MORERUNES"), 600);
 		Assert.False(Data.SaveFileAlpha().ChallengeModeUnlocked());
 	}
