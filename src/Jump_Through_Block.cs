@@ -3,7 +3,9 @@ using UnityEngine;
 public class Jump_Through_Block : MonoBehaviour
 {
 	#region Variables
-	private GameObject Outside_Barrier;
+	// Shared by every block: a block that finds the barrier already hidden by another can't look it up
+	// by name.
+	private static GameObject Outside_Barrier;
 	public BoxCollider theBrick;
 	#endregion
 	
@@ -30,8 +32,8 @@ public class Jump_Through_Block : MonoBehaviour
 		{
 			if(Outside_Barrier == null)
 				Outside_Barrier = GameObject.Find("Outside_Barrier");
-			// Looked up by name once and cached; the object must exist in the scene when first
-			// needed.
+			// Looked up by name once and cached for every block; the object must exist in the scene
+			// when first needed.
 			Outside_Barrier.SetActive(false);
 
 			Physics.IgnoreCollision(collider, theBrick);
@@ -42,6 +44,7 @@ public class Jump_Through_Block : MonoBehaviour
 	{
 		if(collider != null)
 		if(theBrick != null)
+		if(collider.gameObject.tag == "Player")
 		if(collider.enabled == true)
 		if(theBrick.enabled)
 		{

@@ -64,6 +64,17 @@ public class HazardTests : GameTest
 	{
 		Play("ROOM_A7", "LeftDoor");
 		var room = Player.currentRoom.transform;
+		// Standing in the block, the player passes its barrier; a fireball he shoots out of it leaves
+		// the barrier hidden.
+		Save.AddSpell("WAND1");
+		Player.transform.position = room.Find("JumpThrough").position;
+		Frames(30);
+		Assert.False(GameObject.Find("Outside_Barrier"));
+		Hold("x", 1);
+		Assert.NotEmpty(Engine.Active<Fireball_Script>());
+		Frames(30);
+		Assert.False(GameObject.Find("Outside_Barrier"));
+
 		Player.transform.position = room.Find("ForcedShrink").position;
 		Save.AddSpell("SHRINK");
 		Hold("down", 3);
