@@ -498,7 +498,7 @@ public class QueenSpider_Script : MonoBehaviour
 	
 	/// <summary>
 	/// On arriving at idle, opens the current web for damage and waits 3 × bufferTime; on arriving
-	/// at attack, loads a fresh volley.
+	/// at attack, loads a fresh volley. At the death spot she stays, with nothing to shoot.
 	/// </summary>
 	void FinishedMoving()
 	{
@@ -518,7 +518,7 @@ public class QueenSpider_Script : MonoBehaviour
 			// With the default 7.5 this is a 22.5-second window to break the web before she
 			// returns to attack.
 			IdleTimer = bufferTime * 3f;
-		} else
+		} else if (WebsAlive > 0)
 		{
 			ShootTimer = bufferTime;
 			

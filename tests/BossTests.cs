@@ -78,6 +78,13 @@ public class BossTests : GameTest
 			Kill(web.transform, web.myHearts, web.transform.position.x - 2);
 		RunUntil(() => Save.spiderBossDead, 300);
 		Assert.True(Data.SaveFileAlpha().HasAchievement(AchID.Achievement_SpiderBoss));
+		// Dead, she shoots no more while the light takes the player out.
+		DismissPopups();
+		for(int i = 0; i < 600 && Player.currentRoom.name.StartsWith("ROOM_A26"); i++)
+		{
+			Frames(1);
+			Assert.Empty(Engine.Active<Exploding_EnemyBullet>());
+		}
 		AssertReturnedPastTheBossDoor("ROOM_A26_BOSSROOM_SPIDER", "ROOM_A25");
 	}
 
