@@ -61,8 +61,10 @@ public class JellyBossCollection : MonoBehaviour {
 	public void JellyDead(JellyBoss jelly)
 	{
 		jellyBosses.Remove(jelly);
-		// Also starts new shooters if the dead blob leaves none running.
-		FinishedShooting(null);
+		// A blob that dies mid-volley never finishes it, so its death counts as the finish and starts
+		// new shooters if it leaves none running. One that dies between volleys was not counted.
+		if(jelly.shooting)
+			FinishedShooting(null);
 	}
 	
 	public void JellyFinishedDying()
