@@ -161,11 +161,11 @@ public class SlimeBoss : MonoBehaviour {
 		
 		go.name = go.name + totalSlimes;
 		int outInt = lastShot;
-		// Picks a landing spot different from lastShot. This loops forever if there is only one
-		// location.
-		while(outInt == lastShot){
+		// Picks a landing spot different from the last one, where there is more than one.
+		while(outInt == lastShot && slimeShootLocations.Length > 1){
 			outInt = Random.Range(0, slimeShootLocations.Length);
 		}
+		lastShot = outInt;
 		
 		go.transform.parent = slimeCollection.transform;
 		// The offset uses the mouth position stored at Start, so shrinking does not move the

@@ -202,11 +202,10 @@ public class Slime_Patrol_Script : MonoBehaviour
 	
 	public void SetDirectionToSpin(Vector3 spinDir)
 	{
-		// z is set to the slime's own z after normalising, so the step in Update carries that
-		// value in z rather than a direction component.
+		// z is cleared after normalising, so the spin keeps the slime at its own depth.
 		SpinDirection = spinDir - gameObject.transform.position;
 		SpinDirection.Normalize();
-		SpinDirection.z = gameObject.transform.position.z;
+		SpinDirection.z = 0;
 	}
 	
 	// Update is called once per frame
