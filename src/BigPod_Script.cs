@@ -69,6 +69,10 @@ public class BigPod_Script : MonoBehaviour
 		ShootTimer = animSpeed;
 		canShoot = false;
 		sadTimer = 0;
+		// A retried fight judges the minions' order afresh.
+		firstPlantDead = "";
+		secondPlantDead = "";
+		thirdPlantDead = "";
 		myHearts.Reset();
 		myHearts.gameObject.SetActive(false);
 		mySprite.PlayAnim("Sleep");

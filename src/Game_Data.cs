@@ -229,6 +229,13 @@ public class Game_Data : MonoBehaviour
 			{				
 				if (touchDic.ContainsKey(touch.fingerId))
 				{		
+					// A button removed under the finger is dropped, as when the touch ends.
+					if(touchDic[touch.fingerId].Key == null)
+					{
+						touchDic.Remove(touch.fingerId);
+						continue;
+					}
+					
 					RaycastHit hit; 
 					//Fires only on the other arrow.
 					Ray ray = touchDic[touch.fingerId].Value.ScreenPointToRay( touch.position );

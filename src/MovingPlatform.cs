@@ -34,6 +34,8 @@ public class MovingPlatform : MonoBehaviour
 		setNewLocation = false;
 
 		direction = startingIndex;
+		// A platform turned off on its way back starts forward again, as on its first enable.
+		increment = true;
 
 		if(startAtDifferentSpot)
 		{

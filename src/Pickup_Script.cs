@@ -39,9 +39,9 @@ public class Pickup_Script : MonoBehaviour
 	{
 		startingPoint = gameObject.transform.position;
 
-		// attach the right sprite to me
-		mySprite.GetComponent<Renderer>().sharedMaterial.mainTexture = MyTextures[myColor];
-		mySprite.GetComponent<Renderer>().sharedMaterial.color = new Color(1,1,1,1);
+		// attach the right sprite to me, on this pickup's own copy of the material
+		mySprite.GetComponent<Renderer>().material.mainTexture = MyTextures[myColor];
+		mySprite.GetComponent<Renderer>().material.color = new Color(1,1,1,1);
 
 		particleIdle.startColor = particleColor;
 		particleCollect.startColor = particleColor;

@@ -3,6 +3,7 @@ using UnityEngine;
 public class SkipCinematic : MonoBehaviour {
 	public enum BOOLSTATE {TRUE, FALSE, NOTHING};
 	bool touching;
+	bool skipped;
 	Game_Data gameData;
 
 	public InitialCinematic cinematic;
@@ -14,9 +15,13 @@ public class SkipCinematic : MonoBehaviour {
 	/// <summary>
 	/// Ends the cutscene by giving control back to the player and moving them to the cinematic's
 	/// second room. Saving comes last, so the file is written after the new room is set. The
-	/// argument is not read.
+	/// argument is not read. It runs once: a click's press and release both reach it.
 	/// </summary>
 	void ButtonTouched(bool touched) {
+		if (skipped) {
+			return;
+		}
+		skipped=true;
 		gameData.thePlayer.overrideAnimations=false;
 		gameData.thePlayer.overrideMovement=false;
 		gameData.stopCounting=false;

@@ -47,7 +47,8 @@ public class Slime_KillOnContact : MonoBehaviour {
 			}
 		}
 		else {
-			if(gameObject.GetComponent<Slime_Patrol_Script>().IsSpinning()) {
+			// A slime without a patrol script never spins.
+			if(gameObject.GetComponent<Slime_Patrol_Script>() != null && gameObject.GetComponent<Slime_Patrol_Script>().IsSpinning()) {
 				return;
 			}
 		}

@@ -12,7 +12,10 @@ public class Spike_Script : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	
+		// The timeout runs down with time, touched or not.
+		if(damageTimeout > 0.0f) {
+			damageTimeout -= gameData.GetDelta();
+		}
 	}
 	
 	void OnTriggerEnter(Collider collider) {
@@ -28,7 +31,6 @@ public class Spike_Script : MonoBehaviour {
 				return;
 			}
 			else if(damageTimeout > 0.0f) {
-				damageTimeout -= gameData.GetDelta();
 				return;
 			}
 			else {
