@@ -112,7 +112,7 @@ public class File_IO : MonoBehaviour {
 		sw.Write(theData);
 		sw.Close();
 		
-		// The cache holds the raw saved text, comments and all, unlike text loaded by GetData.
-		fileData[fileName] = theData;
+		// The cache drops the file, so GetData reads it back stripped, as after a restart.
+		fileData.Remove(fileName);
 	}
 }

@@ -479,10 +479,9 @@ public class FinalRoomTrigger : MonoBehaviour {
                                 gameData.CreatePopup("Achievement Unlocked!\n" + "Completed the game with 100% complete!");
                             else
                                 gameData.CreatePopup("Completed the game with 100% complete!");
-                        // There is no return after this popup, so FinishedGame runs in the same
-                        // frame it appears.
                         waitTime = 1.0f;
                         AchievementManager.GetAchievement(AchID.Achievement_100Percent);
+                        return;
                     }
                     else if (gameData.SaveFile().getPercentage() > 74f)
                         gameData.DataRecord("FinishGame_75Percent");

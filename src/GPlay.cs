@@ -32,9 +32,9 @@ public class Gplay : MonoBehaviour
 				PlayerPrefs.SetInt("GPlay", 1);
 			else
 				PlayerPrefs.SetInt("GPlay", 0);
+			// The flag is written once the answer is in.
+			PlayerPrefs.Save();
         });
-		// Runs before the authenticate callback, so the saved flag may hold the result of the
-		// previous sign-in.
 		PlayerPrefs.Save();
 		
         PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().Build();

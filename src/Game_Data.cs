@@ -1008,9 +1008,15 @@ public class Game_Data : MonoBehaviour
 		}
 		devCode = devCode + needed;
 		// The code letters come from achievements in order (C, H, E, A, T). Any other achievement
-		// wipes the buffer, and each full match toggles all spells and returns to the main menu.
+		// wipes the buffer, a letter out of order starts it again from that letter, and each full
+		// match toggles all spells, returns to the main menu and starts the buffer afresh.
+		if(!"CHEAT".StartsWith(devCode))
+		{
+			devCode = needed;
+		}
 		if(devCode == "CHEAT")
 		{
+			devCode = string.Empty;
 			debugMode_AllSpells = !debugMode_AllSpells;
 			GameObject.Find("Menu(Clone)").GetComponent<Menu>().Change( GAMESTATE.MENU_MAIN );
 		}

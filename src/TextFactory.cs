@@ -384,6 +384,9 @@ public class TextFactory : MonoBehaviour
 					}
 
 					if (!finishCurrentText) {
+						// The plain letter wait comes first, so a portrait change below can triple it.
+						myLetterTime = minLetterWaitTime;
+
 						// topTextTemp mirrors the consumed source characters (padding excluded),
 						// so the line is complete when it equals the source.
 						if (topTextTemp != textToDo [0].topText && textToDo [0].topText != "") {
@@ -507,8 +510,6 @@ public class TextFactory : MonoBehaviour
 							else
 								myFinishTime = ( waitTime_WordsPerMin / 60f * wordThisRound ) / 6;
 						}
-		
-						myLetterTime = minLetterWaitTime;
 					}
 				}
 			}
