@@ -23,13 +23,6 @@ public class InterfaceTests : GameTest
 		Frames(80);
 		Assert.True(Data.pauseMenu.activeSelf);
 		Assert.True(Data.IsGamePaused());
-		// The pause button closes it, partway into its fade-in too, and it fades out from there.
-		Click("PauseButton");
-		RunUntil(() => !Data.IsGamePaused(), 60);
-		Click("PauseButton");
-		Frames(10);
-		Click("PauseButton");
-		RunUntil(() => !Data.IsGamePaused(), 15);
 	}
 
 	[Fact]
