@@ -23,6 +23,10 @@ public class InterfaceTests : GameTest
 		Frames(80);
 		Assert.True(Data.pauseMenu.activeSelf);
 		Assert.True(Data.IsGamePaused());
+		Click("Pause_Resume");
+		Frames(1);
+		Assert.False(Data.pauseMenu.activeSelf);
+		RunUntil(() => !Data.IsGamePaused(), 60);
 	}
 
 	[Fact]
