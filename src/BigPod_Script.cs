@@ -97,7 +97,7 @@ public class BigPod_Script : MonoBehaviour
 	{
 		// The template bullet stays inactive in the scene; each shot is a copy parented to the
 		// boss.
-		GameObject tempBullet = Instantiate(TheBullet, TheBullet.transform.position, TheBullet.transform.rotation) as GameObject;
+		GameObject tempBullet = Instantiate(TheBullet, TheBullet.transform.position, TheBullet.transform.rotation);
 		tempBullet.SetActive(true);
 		tempBullet.GetComponent<Exploding_EnemyBullet>().SetVelocity(shootDirection * ShootSpeed);
 		tempBullet.transform.parent = gameObject.transform;

@@ -13,7 +13,7 @@ public class Boss_Bullets : MonoBehaviour {
 	
 	void Awake()
 	{
-		gameData = GameObject.Find ("GAME_DATA").GetComponent<Game_Data>() as Game_Data;
+		gameData = GameObject.Find ("GAME_DATA").GetComponent<Game_Data>();
 	}
 	
 	void Update () 

@@ -224,7 +224,7 @@ public class Controls : MonoBehaviour
 		GameObject fireball = null;
 		Vector3 shootPosition = gameObject.transform.position;
 		
-		fireball = Instantiate(Fireball_Prefab,shootPosition,gameObject.transform.rotation) as GameObject;
+		fireball = Instantiate(Fireball_Prefab,shootPosition,gameObject.transform.rotation);
 		if (!gameData.inChallengeMode)
 		{
 			fireball.GetComponent<Fireball_Script>().SetLevel(gameData.SaveFile().GetWandLevel());
@@ -921,17 +921,17 @@ public class Controls : MonoBehaviour
 			if(dashTimer > dashTimeNeeded*2)
 			{
 				if (gameData.SaveFile().HasSpell("Dash")||gameData.inChallengeMode){
-					movement = (int)gameData.moveDir * moveSpeed * 0.75f * (2) * gameData.GetDelta();
+					movement = gameData.moveDir * moveSpeed * 0.75f * (2) * gameData.GetDelta();
 				}else
 				{
-					movement = (int)gameData.moveDir * moveSpeed * 0.75f * (1) * gameData.GetDelta();
+					movement = gameData.moveDir * moveSpeed * 0.75f * (1) * gameData.GetDelta();
 				}
 			}else	
-				movement = (int)gameData.moveDir * moveSpeed * 0.75f * gameData.GetDelta();
+				movement = gameData.moveDir * moveSpeed * 0.75f * gameData.GetDelta();
 		
 			// The move is swept first and blocked by solid hits. Right-slant bricks and triggers
 			// are walked through so slopes and zones do not stop the player.
-			if(!GetComponent<Rigidbody>().SweepTest(new Vector3((int)gameData.moveDir,0,0),out hit,new Vector3(movement,0,0).magnitude))
+			if(!GetComponent<Rigidbody>().SweepTest(new Vector3(gameData.moveDir,0,0),out hit,new Vector3(movement,0,0).magnitude))
 			{
 				
 				thisTransform.Translate (movement, 0,0);

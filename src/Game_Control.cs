@@ -8,7 +8,7 @@ public class Game_Control : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
         // The menu is instantiated in Awake so Start and other scripts can reach theMenu.
-        theMenu = Instantiate(theMenuPrefab) as Menu;
+        theMenu = Instantiate(theMenuPrefab);
     }
 
     void Start() {

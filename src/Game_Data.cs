@@ -477,7 +477,7 @@ public class Game_Data : MonoBehaviour
 		}
 		else
 		{
-			currentPopup = (Pickup_Popup)Instantiate(popupPrefab, popupPrefab.transform.position, popupPrefab.transform.rotation);
+			currentPopup = Instantiate(popupPrefab, popupPrefab.transform.position, popupPrefab.transform.rotation);
 		}
 		currentPopup.Popup( theText );
 		
@@ -624,7 +624,7 @@ public class Game_Data : MonoBehaviour
 
 		thePlayer = Instantiate(thePlayerPrefab, 
 											thePlayerPrefab.transform.position,
-											thePlayerPrefab.transform.rotation) as Controls;
+											thePlayerPrefab.transform.rotation);
 		thePlayer.ActivatePlayer();
 		thePlayer._TESTING_INVINCIBLE = invinci;
 		
@@ -811,7 +811,7 @@ public class Game_Data : MonoBehaviour
 		
 		InterfaceCamera = Instantiate(InterfaceCameraPrefab);
 		
-		fileIO = (File_IO)Instantiate(fileIOPrefab);
+		fileIO = Instantiate(fileIOPrefab);
 		
 		saveIO = Instantiate(saveIOPrefab);		
 		saveIO.LoadSaveData();
@@ -837,7 +837,7 @@ public class Game_Data : MonoBehaviour
 		
 		
 		
-			pauseMenu = Instantiate(pauseMenuPrefab) as GameObject;
+			pauseMenu = Instantiate(pauseMenuPrefab);
 			pauseMenu.transform.position = new Vector3
 			( 
 			 theInterface.transform.position.x,

@@ -44,7 +44,7 @@ public class GreenPlant_EnemyBullet : MonoBehaviour
 		if (collision.gameObject.tag == "Player")
 		{
 			// The knockback is fixed at SetVelocity time, not derived from the contact point.
-			collision.gameObject.GetComponent<Rigidbody>().velocity = (Vector3)(myKnockback * 10.0f);
+			collision.gameObject.GetComponent<Rigidbody>().velocity = myKnockback * 10.0f;
 		}
 		
 		if (collision.gameObject.tag == "Player" || collision.gameObject.tag == "Brick")

@@ -76,7 +76,7 @@ public class JellyBoss : MonoBehaviour {
 	void Shoot()
 	{
 		// Clones a disabled template bullet, so SetActive(true) is needed.
-		GameObject newBullet = Instantiate (theBullet, gameObject.transform.position, theBullet.transform.rotation) as GameObject;
+		GameObject newBullet = Instantiate (theBullet, gameObject.transform.position, theBullet.transform.rotation);
 		newBullet.SetActive(true);
 		newBullet.transform.parent = gameObject.transform.parent.transform;
 		newBullet.transform.localScale = theBullet.transform.localScale;

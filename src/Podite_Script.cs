@@ -82,7 +82,7 @@ public class Podite_Script : MonoBehaviour {
 	private void Shoot(){
 		// TheBullet is an inactive template. Each shot clones it under the plant's parent, so the
 		// bullet does not rotate with the plant.
-		GameObject BulletTemp = (GameObject)Instantiate(TheBullet,TheBullet.transform.position, TheBullet.transform.rotation);
+		GameObject BulletTemp = Instantiate(TheBullet,TheBullet.transform.position, TheBullet.transform.rotation);
 		BulletTemp.SetActive(true);
 		BulletTemp.transform.parent = gameObject.transform.parent;
 		BulletTemp.transform.position = TheBullet.transform.position;
@@ -92,14 +92,14 @@ public class Podite_Script : MonoBehaviour {
 		target.Normalize(); target.z = 0;
 		if(BulletTemp.GetComponent("GreenPlant_EnemyBullet") != null){
 			BulletTemp.GetComponent<MeshRenderer>().material.color = Color.green;
-			BulletTemp.GetComponent<GreenPlant_EnemyBullet>().SetVelocity((Vector2)(target * ShootSpeed), knockBack);
+			BulletTemp.GetComponent<GreenPlant_EnemyBullet>().SetVelocity(target * ShootSpeed, knockBack);
 		} else if ( BulletTemp.GetComponent("Exploding_EnemyBullet") != null){
 			if(isWhite){
 				BulletTemp.GetComponent<MeshRenderer>().material.color = Color.white;
 			} else {
 				BulletTemp.GetComponent<MeshRenderer>().material.color = Color.red;
 			}
-			BulletTemp.GetComponent<Exploding_EnemyBullet>().SetVelocity((Vector2)(target * ShootSpeed));
+			BulletTemp.GetComponent<Exploding_EnemyBullet>().SetVelocity(target * ShootSpeed);
 		}
 	}
 	private void OnCollisionEnter(Collision collision){

@@ -175,7 +175,7 @@ public class QueenSpider_Script : MonoBehaviour
 	
 	void Shoot()
 	{
-		GameObject myShootingBullet = Instantiate(TheBullet, TheBullet.transform.position, TheBullet.transform.rotation) as GameObject;
+		GameObject myShootingBullet = Instantiate(TheBullet, TheBullet.transform.position, TheBullet.transform.rotation);
 		myShootingBullet.SetActive(true);
 		
 		myShootingBullet.transform.eulerAngles = Vector3.zero;

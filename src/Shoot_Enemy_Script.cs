@@ -35,7 +35,7 @@ public class Shoot_Enemy_Script : MonoBehaviour {
 	
 	void Shoot() {
 		//sets bullet to active and computes appropriate velocity
-		GameObject bullet = Instantiate (TheBullet, TheBullet.transform.position, TheBullet.transform.rotation) as GameObject;
+		GameObject bullet = Instantiate (TheBullet, TheBullet.transform.position, TheBullet.transform.rotation);
 		bullet.SetActive(true);
 		
 		// Bullet colour matches the fireball level needed to kill this plant; values outside 1 to

@@ -141,17 +141,17 @@ public class SlimeBoss : MonoBehaviour {
 		
 		if(!gameData.inChallengeMode){
 			if(randomSlimeType < 8){
-				go = (GameObject)Instantiate(SlimeEnemy_Prefab[2], mouthPos.transform.position, gameObject.transform.rotation);
+				go = Instantiate(SlimeEnemy_Prefab[2], mouthPos.transform.position, gameObject.transform.rotation);
 			} else if(randomSlimeType < 16){
-				go = (GameObject)Instantiate(SlimeEnemy_Prefab[1], mouthPos.transform.position, gameObject.transform.rotation);
+				go = Instantiate(SlimeEnemy_Prefab[1], mouthPos.transform.position, gameObject.transform.rotation);
 			} else {
-				go = (GameObject)Instantiate(SlimeEnemy_Prefab[0], mouthPos.transform.position, gameObject.transform.rotation);
+				go = Instantiate(SlimeEnemy_Prefab[0], mouthPos.transform.position, gameObject.transform.rotation);
 			}
 		} else {
 			if(randomSlimeType < 9){
-				go = (GameObject)Instantiate(SlimeEnemy_Prefab[1], mouthPos.transform.position, gameObject.transform.rotation);
+				go = Instantiate(SlimeEnemy_Prefab[1], mouthPos.transform.position, gameObject.transform.rotation);
 			} else {
-				go = (GameObject)Instantiate(SlimeEnemy_Prefab[2], mouthPos.transform.position, gameObject.transform.rotation);
+				go = Instantiate(SlimeEnemy_Prefab[2], mouthPos.transform.position, gameObject.transform.rotation);
 			}
 		}
 		

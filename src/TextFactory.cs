@@ -168,7 +168,7 @@ public class TextFactory : MonoBehaviour
 
 			// The follow-up is upper-cased before the check, so "null" in any casing means no
 			// follow-up.
-			myClass.afterActionText = textLines [i + 5].ToString ().ToUpper().Trim ();
+			myClass.afterActionText = textLines [i + 5].ToUpper().Trim ();
 
 			if ( myClass.afterActionText == "NULL" )
 				myClass.afterActionText = string.Empty;
@@ -177,9 +177,9 @@ public class TextFactory : MonoBehaviour
             myClass.shockCharacter = textLines[i + 7].ToLower() == "true";
             myClass.repeatable = textLines [i + 8].ToLower () == "true";
             myClass.cancelIfInQueue = textLines[i + 9].ToLower() == "true";
-			myClass.name = textLines [i].ToString ().ToUpper().Trim ();
+			myClass.name = textLines [i].ToUpper().Trim ();
 
-			textList.Add (textLines [i].ToString ().ToUpper().Trim (), myClass);
+			textList.Add (textLines [i].ToUpper().Trim (), myClass);
 		}
 
 		loadedText = true;
@@ -349,7 +349,7 @@ public class TextFactory : MonoBehaviour
 		goodWizardFace.bottomTextPlacement.text = "";		
 
 		if ( textToDo [0].freezeCharacter && !gameData.thePlayer.overrideAnimations)
-			((AutoSpriteBase)gameData.thePlayer.playerSprite).PlayAnim ("Left_Idle");
+			gameData.thePlayer.playerSprite.PlayAnim ("Left_Idle");
 
 		this.headShotsDone = false;
 	}
