@@ -538,7 +538,7 @@ public class Controls : MonoBehaviour
 		bulletsShotThisRoom =0;
 		if (theRoom == null)
 		{
-			//Room not există, defaulting to ROOM_A1
+			//Room does not exist, defaulting to ROOM_A1
 			theRoom = GameObject.Find("ROOM_A1").GetComponent<Room_Info>();
 		}
 		currentRoom = theRoom ;

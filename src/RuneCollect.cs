@@ -50,12 +50,12 @@ public class RuneCollect : MonoBehaviour
 		startingPoint = gameObject.transform.position;
 		
 		// attach the right sprite to me
-		RuneType run = myPossibleRunes[Random.Range(0,myPossibleRunes.Length)];
-		particleIdle.startColor = run.myParticleColor;
-		particleCollect.startColor = run.myParticleColor;
+		RuneType rune = myPossibleRunes[Random.Range(0,myPossibleRunes.Length)];
+		particleIdle.startColor = rune.myParticleColor;
+		particleCollect.startColor = rune.myParticleColor;
 		
 		// .material makes a per-instance copy, so each rune keeps its own texture and alpha.
-		mySprite.GetComponent<Renderer>().material.mainTexture = run.MyTexture;
+		mySprite.GetComponent<Renderer>().material.mainTexture = rune.MyTexture;
 		
 		// random rotation
 		mySprite.transform.eulerAngles = new Vector3(0, 0, Random.Range(0,359) );

@@ -160,17 +160,17 @@ public class SlimeBoss : MonoBehaviour {
 	
 		
 		go.name = go.name + totalSlimes;
-		int outInt = lastShot;
+		int spot = lastShot;
 		// Picks a landing spot different from the last one, where there is more than one.
-		while(outInt == lastShot && slimeShootLocations.Length > 1){
-			outInt = Random.Range(0, slimeShootLocations.Length);
+		while(spot == lastShot && slimeShootLocations.Length > 1){
+			spot = Random.Range(0, slimeShootLocations.Length);
 		}
-		lastShot = outInt;
+		lastShot = spot;
 		
 		go.transform.parent = slimeCollection.transform;
 		// The offset uses the mouth position stored at Start, so shrinking does not move the
 		// targets.
-		go.GetComponent<Slime_Patrol_Script>().SetDirectionToSpin(mouthPosConst + slimeShootLocations[outInt]);
+		go.GetComponent<Slime_Patrol_Script>().SetDirectionToSpin(mouthPosConst + slimeShootLocations[spot]);
 		go.GetComponent<Slime_Patrol_Script>().SetSpinning();
 		
 		if(go.GetComponent("White_Slime_Fall") != null){

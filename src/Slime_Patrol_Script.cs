@@ -52,13 +52,13 @@ public class Slime_Patrol_Script : MonoBehaviour
 	public void SetClockwise(bool clock)
 	{
 		clockwise = clock;
-		float newMod;
+		float scaleX;
 		if(clockwise)
-			newMod = Mathf.Abs(gameObject.transform.localScale.x);
+			scaleX = Mathf.Abs(gameObject.transform.localScale.x);
 		else
-			newMod = -Mathf.Abs(gameObject.transform.localScale.x);
+			scaleX = -Mathf.Abs(gameObject.transform.localScale.x);
 		
-		gameObject.transform.localScale = new Vector3(newMod, gameObject.transform.localScale.y, 
+		gameObject.transform.localScale = new Vector3(scaleX, gameObject.transform.localScale.y, 
 			gameObject.transform.localScale.z);
 	}
 	

@@ -32,7 +32,7 @@ public class SoundClick : MonoBehaviour {
 	/// Updates the stored setting, the icons and the main camera volume together. Only 0 switches
 	/// sound on; any other value switches it off.
 	/// </summary>
-	void ButtonTouched(bool g){
+	void ButtonTouched(bool touched){
 		if (PlayerPrefs.GetInt("SoundOn")==0) {
 			cross.SetActive(false);
 			tick.SetActive(true);
